@@ -858,8 +858,8 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
             InitAllyData(i, 1000);
         }
 
-        _allyUnlockCallback(19);
-        _allyUnlockCallback(20);
+        _allyUnlockCallback?.Invoke(19);
+        _allyUnlockCallback?.Invoke(20);
         UpdateStatus();
     }
 
