@@ -222,6 +222,7 @@ public static class Scenes
 		var skillTab = Tab<SkillTabManager>("SkillTab", tabs, 5, Row<SkillSegmentController>("Skill"), "PlayerLvUpBtn", playerLevelUp);
 		playerLevelUp.transform.SetParent(skillTab.transform, false);
 		playerLevelUp.onClick.AddListener(skillTab.GetComponent<SkillTabManager>().OnLevelUP_Player);
+		var orbTab = Tab<OrbTabManager>("OrbTab", tabs, 3, Row<OrbSegmentController>("Orb"));
 		var tm = Add<TabManager>(tabs.gameObject, "tweenPos", Tween<uTweenPosition>(tabs.gameObject), "NewIcon", newIcon,
 			"TabWeapon", Tab<WeaponTabManager>("WeaponTab", tabs, 30, Row<WeaponSegmentController>("Weapon")),
 			"TabAlly", Tab<AllyTabManager>("AllyTab", tabs, 20, Row<AllySegmentController>("Ally", row =>
@@ -230,7 +231,7 @@ public static class Scenes
 				Btn("AllyAbility", row.transform, row.OnAbilityClick);
 			})),
 			"TabSkill", skillTab,
-			"TabOrb", Tab<OrbTabManager>("OrbTab", tabs, 3, Row<OrbSegmentController>("Orb")));
+			"TabOrb", orbTab);
 		string[] tabNames = { "WeaponTabButton", "AllyTabButton", "SkillTabButton", "OrbTabButton" };
 		for (int i = 0; i < 4; i++)
 		{
@@ -282,14 +283,14 @@ public static class Scenes
 		Btn("ForcePop", r, ftm.ForcePop);
 		Add<DebugText>("DebugText", r);
 
-		// Settings window with the manual and staff windows, and the shop.
+		// Settings window with the manual and staff windows, and the orb tab's shop.
 		var manual = Ui("ManualWindow", r, false);
 		var staff = Ui("StaffWindow", r, false);
 		var setting = Add<SettingViewController>(Ui("Setting", r, false),
 			"_manualWindow", Add<ManualViewController>(manual, "_closeButton", Btn("ManualClose", manual.transform, null)),
 			"_staffWindow", Add<StaffViewController>(staff, "_closeButton", Btn("StaffClose", staff.transform, null)));
 		Btn("SettingButton", r, setting.OpenWindow);
-		var shop = Ui("Shop", r);
+		var shop = Ui("Shop", orbTab.transform);
 		var segments = new List<PaymentSegment>();
 		for (int i = 1; i <= 4; i++)
 		{

@@ -42,7 +42,7 @@ namespace UnityEngine
 		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 		public void SetTexture(string propertyName, Texture value) => m_Textures[propertyName] = value;
 		public Texture GetTexture(string propertyName) => m_Textures.TryGetValue(propertyName, out Texture t) ? t : null;
-		internal Renderer owner; // the renderer this instance was made for (Renderer.material)
+		[NonSerialized] internal Renderer owner; // the renderer this instance was made for (Renderer.material)
 	}
 
 	public class Mesh : Object
@@ -51,7 +51,7 @@ namespace UnityEngine
 		private Vector3[] m_Normals = new Vector3[0];
 		private Vector2[][] m_UVs = new Vector2[4][];
 		private List<int[]> m_SubMeshes = new List<int[]> { new int[0] };
-		internal MeshFilter owner; // the filter this instance was made for (MeshFilter.mesh)
+		[NonSerialized] internal MeshFilter owner; // the filter this instance was made for (MeshFilter.mesh)
 
 		public Mesh() { }
 
@@ -162,14 +162,14 @@ namespace UnityEngine
 				var go = new GameObject(name);
 				go.AddComponent<MeshFilter>().sharedMesh = Cube(name);
 				go.AddComponent<MeshRenderer>().sharedMaterial = new Material { name = name };
-				Object.DontDestroyOnLoad(go); // cached by Resources, so it must outlive scene loads
+				Engine.MarkAsset(go); // a prefab-like asset: kept across scene loads, not a live scene object
 				return go;
 			}
 			if (type == typeof(Mesh)) return Cube(name);
 			if (typeof(Component).IsAssignableFrom(type))
 			{
 				var go = new GameObject(name);
-				Object.DontDestroyOnLoad(go);
+				Engine.MarkAsset(go);
 				return go.AddComponent(type);
 			}
 			var asset = (Object)Activator.CreateInstance(type, true);
