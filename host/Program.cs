@@ -1,7 +1,8 @@
 // The start: builds the scenes (Scenes.cs), loads Boot and plays the game by commands read from stdin, one a line:
 //   wait SECONDS | click OBJECT[#N] | hold OBJECT[#N] SECONDS | pause | resume | show | load SCENE | quit
-// Frames run only during wait/hold, plus a few after each command so its effects apply. While paused no
-// frames run (wait only lets real time pass), as in a paused app. OBJECT#N is the Nth active object of that name.
+// Frames run only during wait/hold, plus a few after each command so its effects apply (one after load).
+// While paused no frames run (wait only lets real time pass), as in a paused app.
+// OBJECT#N is the Nth active object of that name.
 using System;
 using System.Globalization;
 using System.IO;
@@ -52,8 +53,9 @@ public static class Host
 				case "show":
 					Show(output);
 					return true;
-				case "load":
+				case "load": // one frame: Start runs, and Boot's own load of Battle (a frame later) leaves Clear clickable
 					EngineHost.LoadScene(a[1]);
+					Frames(1);
 					return true;
 				case "pause":
 				case "resume":
@@ -73,11 +75,10 @@ public static class Host
 						return true;
 					}
 					var button = go.GetComponent<Button>();
-					EngineHost.PointerDown(go);
+					EngineHost.PointerDown(go); // up sends the click: a Button's onClick
 					if (a[0] == "hold") EngineHost.Run(Seconds(a[2]));
 					EngineHost.PointerUp(go);
 					if (button != null && !button.interactable) output.WriteLine(a[1] + " is not interactable");
-					else if (button != null) button.onClick.Invoke();
 					break;
 				default:
 					output.WriteLine("unknown command " + a[0]);
@@ -115,6 +116,9 @@ public static class Host
 				battle != null && e._zakoCount == 11 ? string.Format("  boss time {0:0.0}", battle.BossTime) : "");
 			foreach (var stage in UnityEngine.Object.FindObjectsOfType<StageProgressController>()) stage.SetValue(e._stageCount.ToString("000"));
 		}
+		var shown = new[] { "WeaponTab", "AllyTab", "SkillTab", "OrbTab", "NewIcon", "AbilityPopup", "Setting", "ManualWindow", "StaffWindow",
+			"BossDrop", "TreasureBox(Clone)", "RankupPopup", "DontTouch", "GotoBattle" }.Where(n => Find(n) is GameObject g && g.GetComponent<Image>() is var i && (i == null || i.enabled));
+		o.WriteLine("shown: " + string.Join(", ", shown));
 		if (GameManager._suspendStatus != null && GameManager._suspendStatus._isSuspendGoldGet)
 			o.WriteLine("offline gold {0} (click SuspendGold)", V(GameManager._suspendStatus._suspendGold));
 		foreach (var t in EngineHost.AllGameObjects.Where(g => g != null && g.activeInHierarchy).SelectMany(g => g.GetComponents<Text>()))

@@ -334,7 +334,8 @@ namespace UnityEngine
 		internal static void BeginFrame()
 		{
 			double now = s_clock.Elapsed.TotalSeconds;
-			unscaledDeltaTime = frameCount == 0 ? 0f : (float)(now - s_lastFrame);
+			// A frame after a long gap (the app in the background) counts at most 1/3 s, like Unity's maximumDeltaTime.
+			unscaledDeltaTime = frameCount == 0 ? 0f : Math.Min((float)(now - s_lastFrame), 1f / 3f);
 			s_lastFrame = now;
 			deltaTime = unscaledDeltaTime * timeScale;
 			unscaledTime += unscaledDeltaTime;
