@@ -75,10 +75,11 @@ public static class Host
 						return true;
 					}
 					var button = go.GetComponent<Button>();
+					bool locked = button != null && !button.interactable; // as the player found it (the click may lock it)
 					EngineHost.PointerDown(go); // up sends the click: a Button's onClick
 					if (a[0] == "hold") EngineHost.Run(Seconds(a[2]));
 					EngineHost.PointerUp(go);
-					if (button != null && !button.interactable) output.WriteLine(a[1] + " is not interactable");
+					if (locked) output.WriteLine(a[1] + " is not interactable");
 					break;
 				default:
 					output.WriteLine("unknown command " + a[0]);
@@ -116,7 +117,7 @@ public static class Host
 				battle != null && e._zakoCount == 11 ? string.Format("  boss time {0:0.0}", battle.BossTime) : "");
 			foreach (var stage in UnityEngine.Object.FindObjectsOfType<StageProgressController>()) stage.SetValue(e._stageCount.ToString("000"));
 		}
-		var shown = new[] { "WeaponTab", "AllyTab", "SkillTab", "OrbTab", "NewIcon", "AbilityPopup", "Setting", "ManualWindow", "StaffWindow",
+		var shown = new[] { "WeaponTab", "AllyTab", "SkillTab", "OrbTab", "NewIcon", "AbilityPopup", "Setting", "ManualWindow", "StaffWindow", "_japaneseImage", "_englishImage",
 			"BossDrop", "TreasureBox(Clone)", "RankupPopup", "DontTouch", "GotoBattle" }.Where(n => Find(n) is GameObject g && g.GetComponent<Image>() is var i && (i == null || i.enabled));
 		o.WriteLine("shown: " + string.Join(", ", shown));
 		if (GameManager._suspendStatus != null && GameManager._suspendStatus._isSuspendGoldGet)

@@ -216,6 +216,7 @@ public static class Scenes
 
 		// Tabs: the slider with the four tab panels and their segment rows.
 		var tabs = Ui("Tabs", r).transform;
+		tabs.localPosition = new Vector3(0, -547, 0); // placed closed, where TabManager's slide starts
 		var newIcon = Ui("NewIcon", tabs).AddComponent<Image>();
 		newIcon.enabled = false;
 		var playerLevelUp = Btn("PlayerLevelUp", tabs, null);
@@ -299,7 +300,21 @@ public static class Scenes
 			b.onClick.AddListener(seg.OnClick);
 			segments.Add(seg);
 		}
-		Add<PaymentSegmentManager>(shop.gameObject, "PaymentSegList", segments);
+		var psm = Add<PaymentSegmentManager>(shop.gameObject, "PaymentSegList", segments);
+		Btn("UpdateFlags", shop.transform, psm.UpdateFlags);
+		Btn("DebugResetFlags", shop.transform, psm.DebugResetFlags);
+
+		// Scene parts no code of src/ calls: the enemy view (its button places the enemy display at the deploy point),
+		// the barrage (taps on every tick while toggled on; off at start) and the ground the burst pieces land on.
+		var view = Add<BattleViewManager>("BattleView", r, "modelDeployGameObject", Field(typeof(BattleManager), "modelDeployGameObject").GetValue(bm));
+		var display = (GameObject)Field(typeof(BattleManager), "modelDisplayGameObject").GetValue(bm);
+		Btn("DisplayEnemy", r, () => view.DisplayEnemy(display));
+		var barrageButton = Btn("Barrage", r, null);
+		var barrage = Add<BarrageAttack>(barrageButton.gameObject, "TimerTick", 0.1f, "OnTick", new UnityEvent());
+		barrage.OnTick.AddListener(bm.OnAttack);
+		barrage.enabled = false;
+		barrageButton.onClick.AddListener(barrage.OnOffToggle);
+		Add<GroundParts>("Ground", r);
 		End();
 	}
 }

@@ -1,7 +1,8 @@
 // Stand-in for the iOS native store plug-in (StoreKit wrapper), used by PaymentControlForIOS.
 // It takes no payment: loading the store succeeds, a purchase fails (state Failed with an error), and a
 // restore finds only the products a test marked owned with the stand-in-only MarkOwnedForTest(productId).
-// Answers arrive on the next frame, as from a real store. The manager lives on a GameObject kept across scenes.
+// Answers arrive half a second (unscaled) after the last request, as from a real store. The manager lives
+// on a GameObject kept across scenes.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -66,6 +67,7 @@ public class IOSInAppPurchaseManager : ISN_Singleton<IOSInAppPurchaseManager>
 	readonly List<string> _productIds = new List<string>();
 	readonly HashSet<string> _owned = new HashSet<string>();
 	readonly List<Action> _pending = new List<Action>();
+	float _due;
 
 	public List<string> Products { get; private set; } = new List<string>();
 	public bool IsStoreLoaded { get; private set; }
@@ -77,12 +79,12 @@ public class IOSInAppPurchaseManager : ISN_Singleton<IOSInAppPurchaseManager>
 
 	public void RequestInAppSettingState()
 	{
-		_pending.Add(() => OnPurchasesStateSettingsLoaded?.Invoke(true));
+		Later(() => OnPurchasesStateSettingsLoaded?.Invoke(true));
 	}
 
 	public void LoadStore()
 	{
-		_pending.Add(() => {
+		Later(() => {
 			IsStoreLoaded = true;
 			Products = new List<string>(_productIds);
 			OnStoreKitInitComplete?.Invoke(new ISN_Result(null));
@@ -91,13 +93,13 @@ public class IOSInAppPurchaseManager : ISN_Singleton<IOSInAppPurchaseManager>
 
 	public void BuyProduct(string productId)
 	{
-		_pending.Add(() => OnTransactionComplete?.Invoke(new IOSStoreKitResult(productId, InAppPurchaseState.Failed,
+		Later(() => OnTransactionComplete?.Invoke(new IOSStoreKitResult(productId, InAppPurchaseState.Failed,
 			new ISN_Error(2, "Payment cancelled: this store stand-in takes no payment"))));
 	}
 
 	public void RestorePurchases()
 	{
-		_pending.Add(() => {
+		Later(() => {
 			foreach (string id in new List<string>(_owned))
 				OnTransactionComplete?.Invoke(new IOSStoreKitResult(id, InAppPurchaseState.Restored, null));
 			OnRestoreComplete?.Invoke(new IOSStoreKitRestoreResult(null));
@@ -107,8 +109,11 @@ public class IOSInAppPurchaseManager : ISN_Singleton<IOSInAppPurchaseManager>
 	// stand-in only: lets a test make the store report a product as bought
 	public void MarkOwnedForTest(string productId) { _owned.Add(productId); }
 
+	void Later(Action a) { _pending.Add(a); _due = Time.unscaledTime + 0.5f; }
+
 	void Update()
 	{
+		if (Time.unscaledTime < _due) return;
 		Action[] now = _pending.ToArray();
 		_pending.Clear();
 		foreach (Action a in now) a();

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -16,6 +17,17 @@ public abstract class EngineTest : IDisposable
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefsPath);
 		EngineHost.Reset();
+		FreshStatics();
+	}
+
+	/// <summary>A new process starts the game's statics afresh; the tests share one process.</summary>
+	protected static void FreshStatics()
+	{
+		foreach (var f in typeof(GameManager).GetFields(BindingFlags.Public | BindingFlags.Static))
+			if (f.FieldType.IsClass && f.FieldType.GetConstructor(Type.EmptyTypes) != null) f.SetValue(null, Activator.CreateInstance(f.FieldType));
+		GameManager._isActiveSignal = false;
+		FlyWeaponIcon.isAlive = false;
+		Localization.ChangeLangage(Localization.Langage.Japanese);
 	}
 
 	/// <summary>Boots the constants as the Boot scene does: DebugReadFile reads them in Awake.</summary>
@@ -28,6 +40,7 @@ public abstract class EngineTest : IDisposable
 	public virtual void Dispose()
 	{
 		EngineHost.Reset();
+		FreshStatics();
 		File.Delete(prefsPath);
 	}
 }

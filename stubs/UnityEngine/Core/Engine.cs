@@ -259,6 +259,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
+			foreach (var mb in behaviours.ToArray()) if (mb.m_Awoken && !mb.m_Destroyed) Call(mb, "OnDestroy"); // as on quit (static event handlers go)
 			foreach (var go in objects) MarkDestroyed(go);
 			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear();
 			pendingDestroys.Clear(); pendingLoads.Clear(); scenes.Clear();
