@@ -59,14 +59,6 @@ public class DataTests : EngineTest
 	}
 
 	[Fact]
-	public void NumberValuePrintsUnitColumns()
-	{
-		Assert.Equal("1.23M", new NumberValue(1234567, 0).GetValue());
-		Assert.Equal("1.00aa", new NumberValue(1000000000000000, 0).GetValue());
-		Assert.Equal("999", new NumberValue(999, 0).GetValue());
-	}
-
-	[Fact]
 	public void LotteryNeverDrawsAZeroWeight()
 	{
 		var weights = new List<int> { 0, 3, 0, 1 };

@@ -53,6 +53,8 @@ public class Jobs_extras : EngineTest
 		// Every unit from none to "zz" (group 680) prints with keyed glyphs; from group 31 on, two letters.
 		for (int group = 0; group <= 680; group++)
 			Assert.All(new NumberValue(1, -3 * group).GetValue(), ch => Assert.True(glyphs.ContainsKey(ch.ToString())));
+		Assert.Equal("1.23M", new NumberValue(1234567, 0).GetValue());
+		Assert.Equal("1.00aa", new NumberValue(1000000000000000, 0).GetValue());
 		Assert.Equal("1.00T", new NumberValue(1, -12).GetValue());
 		Assert.Equal("1.00az", new NumberValue(1, -90).GetValue());
 		Assert.Equal("1.00ba", new NumberValue(1, -93).GetValue());
