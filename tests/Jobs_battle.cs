@@ -8,13 +8,6 @@ using Xunit;
 /// <summary>Jobs 1-4, 17 and 18 played through the start: boot, save and resume, taps, the boss, offline gold, the Ending.</summary>
 public class Jobs_battle : EngineTest
 {
-	readonly StringWriter output = new StringWriter();
-
-	void Run(params string[] commands)
-	{
-		foreach (var c in commands) Host.Execute(c, output);
-	}
-
 	static BattleEnemyStatus Enemy { get { return GameManager._enemyStatus; } }
 
 	/// <summary>Leaves the enemy 1 HP and taps it: the kill goes through the tap path.</summary>

@@ -9,13 +9,6 @@ using Xunit;
 /// scene parts that no code of src/ calls.</summary>
 public class Jobs_extras : EngineTest
 {
-	readonly StringWriter output = new StringWriter();
-
-	void Run(params string[] commands)
-	{
-		foreach (var c in commands) Host.Execute(c, output);
-	}
-
 	static GameObject Live(string name) { return EngineHost.AllGameObjects.FirstOrDefault(g => g.activeInHierarchy && g.name == name); }
 
 	[Fact]

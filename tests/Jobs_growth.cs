@@ -8,15 +8,6 @@ using Xunit;
 /// <summary>Growth jobs from the start: allies, player level, skills, abilities, weapons, orbs, tabs, the entrance.</summary>
 public class Jobs_growth : EngineTest
 {
-	readonly StringWriter output = new StringWriter();
-
-	string Run(params string[] commands)
-	{
-		output.GetStringBuilder().Clear();
-		foreach (var c in commands) Host.Execute(c, output);
-		return output.ToString();
-	}
-
 	static GameObject Find(string name) { return EngineHost.AllGameObjects.First(g => g != null && g.activeInHierarchy && g.name == name); }
 
 	static double Value(NumberValue v) { return v.CalcDiv(new NumberValue(1f)); }

@@ -6,13 +6,6 @@ using Xunit;
 /// <summary>Jobs 12 to 16 played through the start: treasure box, story panel, settings, shop, town.</summary>
 public class Jobs_panels : EngineTest
 {
-	readonly StringWriter output = new StringWriter();
-
-	void Run(params string[] commands)
-	{
-		foreach (var c in commands) Host.Execute(c, output);
-	}
-
 	static bool Active(string name) { return EngineHost.AllGameObjects.Any(g => g != null && g.activeInHierarchy && g.name == name); }
 
 	static ConstGameDataObject Data { get { return SingletonMonoBehaviour<ConstGameData>.getInstance().constdata; } }

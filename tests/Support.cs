@@ -37,6 +37,16 @@ public abstract class EngineTest : IDisposable
 		return SingletonMonoBehaviour<ConstGameData>.getInstance().constdata;
 	}
 
+	protected readonly StringWriter output = new StringWriter();
+
+	/// <summary>Runs commands through the start; gives what they printed.</summary>
+	protected string Run(params string[] commands)
+	{
+		int start = output.GetStringBuilder().Length;
+		foreach (var c in commands) Host.Execute(c, output);
+		return output.ToString().Substring(start);
+	}
+
 	public virtual void Dispose()
 	{
 		EngineHost.Reset();
