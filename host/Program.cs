@@ -1,7 +1,7 @@
 // The start: builds the scenes (Scenes.cs), loads Boot and plays the game by commands read from stdin, one a line:
 //   wait SECONDS | click OBJECT[#N] | hold OBJECT[#N] SECONDS | pause | resume | show | load SCENE | quit
 // Frames run only during wait/hold, plus a few after each command so its effects apply (one after load).
-// While paused no frames run (wait only lets real time pass), as in a paused app.
+// While paused no frames run (wait only lets real time pass) and no click or hold is taken, as in a paused app.
 // OBJECT#N is the Nth active object of that name.
 using System;
 using System.Globalization;
@@ -68,6 +68,11 @@ public static class Host
 					break;
 				case "click":
 				case "hold":
+					if (paused) // an app in the background takes no input
+					{
+						output.WriteLine("paused: resume first");
+						return true;
+					}
 					var go = Find(a[1]);
 					if (go == null)
 					{

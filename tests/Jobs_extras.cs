@@ -129,16 +129,16 @@ public class Jobs_extras : EngineTest
 	{
 		Host.Start();
 		Run("wait 0.5", "click OrbTabButton", "pause");
-		// No frames run while paused: only UpdateFlags shows the item as bought.
+		// No frames run while paused, and the buttons are invoked straight: only UpdateFlags shows the item as bought.
 		GameManager._shopItemStatus.statusList[0]._isUnlock = true;
 		var buy = Live("Buy1").GetComponent<Button>();
 		Assert.True(buy.interactable);
-		Run("click UpdateFlags");
+		Live("UpdateFlags").GetComponent<Button>().onClick.Invoke();
 		Assert.False(buy.interactable);
 		Assert.Equal(Localization.Get("OrbStore-2"), Live("ShopItem1").GetComponent<PaymentSegment>().ButtonText.text);
 		// Resetting consumes items on Android only; nothing here takes the item back.
 		Application.platform = RuntimePlatform.Android;
-		Run("click DebugResetFlags");
+		Live("DebugResetFlags").GetComponent<Button>().onClick.Invoke();
 		Assert.True(GameManager._shopItemStatus.statusList[0]._isUnlock);
 
 		Run("resume", "click ForcePop", "click ForcePop");
