@@ -2,10 +2,8 @@
 // ScriptableObject, PlayerPrefs (a JSON file), Debug, Random and the script attributes src/ uses.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -13,18 +11,14 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		readonly string m_Text;
-		readonly byte[] m_Bytes;
 		public TextAsset() : this("") { }
-		public TextAsset(string text) { m_Text = text; m_Bytes = Encoding.UTF8.GetBytes(text); }
-		internal TextAsset(string text, byte[] bytes) { m_Text = text; m_Bytes = bytes; }
+		internal TextAsset(string text) { m_Text = text; }
 		public string text { get { return m_Text; } }
-		public byte[] bytes { get { return m_Bytes; } }
 		public override string ToString() { return m_Text; }
 	}
 
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
 		public static ScriptableObject CreateInstance(Type type)
 		{
 			var so = (ScriptableObject)Activator.CreateInstance(type, true);
@@ -44,7 +38,6 @@ namespace UnityEngine
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		public static Object Load(string path, Type type)
 		{
-			type = type ?? typeof(Object);
 			var file = FindFile(path);
 			if (file != null)
 			{
@@ -57,7 +50,7 @@ namespace UnityEngine
 						var t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(x => x != null);
 						if (t != null && typeof(ScriptableObject).IsAssignableFrom(t)) o = ScriptableObject.CreateInstance(t);
 					}
-					else if (s_textExts.Contains(ext)) o = new TextAsset(File.ReadAllText(file), File.ReadAllBytes(file));
+					else if (s_textExts.Contains(ext)) o = new TextAsset(File.ReadAllText(file));
 					if (o != null) { o.name = Path.GetFileNameWithoutExtension(file); s_files[file] = o; }
 				}
 				if (o != null) return type.IsInstanceOfType(o) ? o : null;
@@ -94,10 +87,7 @@ namespace UnityEngine
 		internal static void Clear() { s_files.Clear(); s_placeholders.Clear(); }
 	}
 
-	public class PlayerPrefsException : Exception
-	{
-		public PlayerPrefsException(string error) : base(error) { }
-	}
+	public class PlayerPrefsException : Exception { }
 
 	/// Kept in a JSON file (env PLAYERPREFS_PATH, else <local app data>/UnityStandIn/PlayerPrefs.json), read on
 	/// first use and written at every change, so a restarted process resumes.
@@ -127,14 +117,9 @@ namespace UnityEngine
 		static string Get(string key, string kind) { return Data.TryGetValue(key, out var e) && e[0] == kind ? e[1] : null; }
 		static void Set(string key, string kind, string value) { Data[key] = new[] { kind, value }; Save(); }
 
-		public static int GetInt(string key, int defaultValue = 0) { var v = Get(key, "i"); return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture); }
-		public static float GetFloat(string key, float defaultValue = 0f) { var v = Get(key, "f"); return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, "s") ?? defaultValue; }
-		public static void SetInt(string key, int value) { Set(key, "i", value.ToString(CultureInfo.InvariantCulture)); }
-		public static void SetFloat(string key, float value) { Set(key, "f", value.ToString("R", CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string value) { Set(key, "s", value); }
 		public static bool HasKey(string key) { return Data.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
 		public static void DeleteAll() { Data.Clear(); Save(); }
 
 		public static void Save()
@@ -148,13 +133,11 @@ namespace UnityEngine
 		internal static void Clear() { s_data = null; }
 	}
 
-	/// Log and LogWarning go to stdout only when env UNITY_LOG=1; errors always go to stderr.
+	/// Log goes to stdout only when env UNITY_LOG=1; errors always go to stderr.
 	public static class Debug
 	{
 		static bool Verbose { get { return Environment.GetEnvironmentVariable("UNITY_LOG") == "1"; } }
 		public static void Log(object message) { if (Verbose) Console.Out.WriteLine(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void LogWarning(object message) { if (Verbose) Console.Out.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 		public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
 	}
@@ -162,7 +145,6 @@ namespace UnityEngine
 	public static class Random
 	{
 		static readonly System.Random s_rng = new System.Random();
-		public static float value { get { return (float)s_rng.NextDouble(); } }
 		public static float Range(float min, float max) { return min + (float)s_rng.NextDouble() * (max - min); }
 		public static int Range(int min, int max) { return min < max ? s_rng.Next(min, max) : min; }
 	}
@@ -170,5 +152,5 @@ namespace UnityEngine
 	public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string menuName { get; set; } public string fileName { get; set; } public int order { get; set; } }
+	[AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string menuName { get; set; } public string fileName { get; set; } }
 }

@@ -25,9 +25,7 @@ namespace UnityEngine
 		internal string m_Scene;
 		internal int m_Frame;
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0.9f; } }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 	}
 
 	public sealed class Coroutine : YieldInstruction
@@ -36,7 +34,6 @@ namespace UnityEngine
 		internal readonly MonoBehaviour m_Owner;
 		internal readonly IEnumerator m_Root;
 		internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
-		internal string m_Method;
 		internal bool m_Done;
 		internal Wait m_Wait;
 		internal float m_Until;
@@ -117,11 +114,6 @@ namespace UnityEngine
 			try { Invoke(mb, m, arg); }
 			catch (Exception e) { Debug.LogException(e); }
 			return true;
-		}
-		internal static object Invoke(object mb, string name, object arg)
-		{
-			var m = Find(mb.GetType(), name) ?? throw new MissingMethodException(mb.GetType().Name, name);
-			return Invoke(mb, m, arg);
 		}
 		static object Invoke(object mb, MethodInfo m, object arg)
 		{
@@ -239,10 +231,9 @@ namespace UnityEngine
 			foreach (var e in invokes.ToArray())
 			{
 				if (e.at > Time.time || !invokes.Contains(e)) continue;
-				if (e.rate < 0) invokes.Remove(e); else e.at += Math.Max(e.rate, 0.0001f);
+				e.at += e.rate;
 				if (!e.owner.m_Destroyed) Call(e.owner, e.method);
 			}
-			CallAll("LateUpdate");
 			foreach (var d in pendingDestroys.ToArray())
 				if (d.Value <= Time.time) { pendingDestroys.Remove(d); DestroyNow(d.Key); }
 			RunCoroutines(Coroutine.Wait.EndOfFrame);
@@ -328,7 +319,6 @@ namespace UnityEngine
 		public static float unscaledTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float timeScale { get; set; } = 1f;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static int frameCount { get; private set; }
 		public static float realtimeSinceStartup { get { return (float)s_clock.Elapsed.TotalSeconds; } }
 
@@ -352,8 +342,8 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-	public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
+	public enum RuntimePlatform { OSXEditor = 0, Android = 11 }
+	public enum ThreadPriority { Low = 0, BelowNormal = 1, High = 4 }
 
 	public static class Application
 	{

@@ -15,9 +15,7 @@ namespace UnityEngine
 		[NonSerialized] internal bool m_DontDestroy, m_IsAsset;
 		internal bool m_ActiveSelf = true;
 		internal int m_Layer;
-		internal string m_Tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components)
 		{
 			m_Name = name;
@@ -30,7 +28,6 @@ namespace UnityEngine
 		public Transform transform { get { return (Transform)m_Components[0]; } }
 		public GameObject gameObject { get { return this; } }
 		public int layer { get { return m_Layer; } set { m_Layer = value; } }
-		public string tag { get { return m_Tag; } set { m_Tag = value; } }
 		public bool activeSelf { get { return m_ActiveSelf; } }
 		public bool activeInHierarchy
 		{
@@ -102,18 +99,6 @@ namespace UnityEngine
 		public Component GetComponentInParent(Type type) { return GetComponentsInParent(type).FirstOrDefault(); }
 		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
 
-		public static GameObject Find(string name)
-		{
-			var parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-			foreach (var go in Engine.LiveObjects())
-				if (go.activeInHierarchy && go.m_Name == parts[0] && (parts.Length == 1 || go.transform.m_Parent == null))
-				{
-					var t = parts.Length == 1 ? go.transform : go.transform.Find(parts[1]);
-					if (t != null && t.m_GameObject.activeInHierarchy) return t.m_GameObject;
-				}
-			return null;
-		}
-
 		// ---- messages ----
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
@@ -133,27 +118,14 @@ namespace UnityEngine
 		[NonSerialized] internal GameObject m_GameObject;
 		public GameObject gameObject { get { return m_GameObject; } }
 		public Transform transform { get { return m_GameObject.transform; } }
-		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
 
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public Component[] GetComponents(Type type) { return m_GameObject.GetComponents(type); }
-		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-		public Component GetComponentInChildren(Type type, bool includeInactive = false) { return m_GameObject.GetComponentInChildren(type, includeInactive); }
 		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return m_GameObject.GetComponentsInChildren(type, includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-		public Component GetComponentInParent(Type type) { return m_GameObject.GetComponentInParent(type); }
 		public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-		public Component[] GetComponentsInParent(Type type, bool includeInactive = false) { return m_GameObject.GetComponentsInParent(type, includeInactive); }
 		public T[] GetComponentsInParent<T>() { return m_GameObject.GetComponentsInParent<T>(); }
-		public T[] GetComponentsInParent<T>(bool includeInactive) { return m_GameObject.GetComponentsInParent<T>(includeInactive); }
 
 		public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -164,18 +136,15 @@ namespace UnityEngine
 			get { return m_Enabled; }
 			set { if (m_Enabled == value) return; m_Enabled = value; if (this is MonoBehaviour) Engine.Refresh(m_GameObject); }
 		}
-		public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; } }
+		public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
 		[NonSerialized] internal bool m_Awoken, m_Live, m_Started;
 
-		public static void print(object message) { Debug.Log(message); }
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			if (routine == null) throw new NullReferenceException("routine is null");
 			if (m_Destroyed || !m_GameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
@@ -186,23 +155,10 @@ namespace UnityEngine
 			co.Step();
 			return co;
 		}
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			var co = StartCoroutine((IEnumerator)Engine.Invoke(this, methodName, value));
-			if (co != null) co.m_Method = methodName;
-			return co;
-		}
 		public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.coroutines) if (c.m_Owner == this && c.m_Root == routine) c.m_Done = true; }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_Done = true; }
-		public void StopCoroutine(string methodName) { foreach (var c in Engine.coroutines) if (c.m_Owner == this && c.m_Method == methodName) c.m_Done = true; }
 		public void StopAllCoroutines() { foreach (var c in Engine.coroutines) if (c.m_Owner == this) c.m_Done = true; }
 
-		public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.InvokeEntry { owner = this, method = methodName, at = Time.time + time, rate = -1f }); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.invokes.Add(new Engine.InvokeEntry { owner = this, method = methodName, at = Time.time + time, rate = repeatRate }); }
-		public void CancelInvoke() { Engine.invokes.RemoveAll(e => e.owner == this); }
 		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(e => e.owner == this && e.method == methodName); }
-		public bool IsInvoking() { return Engine.invokes.Any(e => e.owner == this); }
-		public bool IsInvoking(string methodName) { return Engine.invokes.Any(e => e.owner == this && e.method == methodName); }
 	}
 }

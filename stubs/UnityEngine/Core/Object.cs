@@ -22,7 +22,6 @@ namespace UnityEngine
 			set { if (this is Component c && (object)c.m_GameObject != null) c.m_GameObject.m_Name = value; else m_Name = value; }
 		}
 
-		public int GetInstanceID() { return m_InstanceID; }
 		public override int GetHashCode() { return m_InstanceID; }
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && m_Destroyed; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
@@ -33,19 +32,8 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 
 		// ---- Instantiate ----
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false); }
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Place(Cloner.Clone(original, null, false), position, rotation); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, false); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, false); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Place(Cloner.Clone(original, null, false), position, rotation); }
-
-		static Object Place(Object clone, Vector3 position, Quaternion rotation)
-		{
-			var t = clone is GameObject g ? g.transform : (clone as Component)?.transform;
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return clone;
-		}
+		public static Object Instantiate(Object original) { return Cloner.Clone(original); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original); }
 
 		// ---- Destroy ----
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
@@ -54,7 +42,6 @@ namespace UnityEngine
 			if (IsNull(obj)) return;
 			Engine.pendingDestroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
 		}
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -88,9 +75,8 @@ namespace UnityEngine
 		static readonly object Skip = new object();
 		static readonly Dictionary<Type, FieldInfo[]> s_fields = new Dictionary<Type, FieldInfo[]>();
 
-		internal static Object Clone(Object original, Transform parent, bool worldStays)
+		internal static Object Clone(Object original)
 		{
-			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			var srcGo = original as GameObject ?? (original as Component)?.gameObject;
 			if (srcGo == null)
@@ -109,7 +95,6 @@ namespace UnityEngine
 				foreach (var pair in map.ToArray())
 					if (pair.Key is Object) CopyFields(pair.Key, pair.Value, map);
 				root.m_Name = srcGo.m_Name + "(Clone)";
-				if (parent != null) root.transform.SetParent(parent, worldStays);
 			}
 			finally { Engine.suspend--; }
 			Engine.Refresh(root);

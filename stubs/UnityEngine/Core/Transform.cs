@@ -1,9 +1,8 @@
 // Stand-in for the Unity engine: Transform (hierarchy, local and world position/rotation/scale) and
-// RectTransform (a Transform with a size; the anchored position is the local x/y, the pivot is the centre).
+// RectTransform (a Transform with a size; the pivot is the centre).
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -62,17 +61,7 @@ namespace UnityEngine
 		}
 
 		public int childCount { get { return m_Children.Count; } }
-		public Transform GetChild(int index) { return m_Children[index]; }
 		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
-
-		/// A child by name, or by a path "a/b/c" below this transform; inactive children are included.
-		public Transform Find(string name)
-		{
-			var t = this;
-			foreach (var part in name.Split('/'))
-				if ((t = t.m_Children.FirstOrDefault(c => c.m_GameObject.m_Name == part)) == null) return null;
-			return t;
-		}
 
 		// Puts `t` in place of this transform (AddComponent<RectTransform>() on a plain object).
 		internal void ReplaceWith(Transform t)
@@ -94,11 +83,6 @@ namespace UnityEngine
 	{
 		internal Vector2 m_SizeDelta = new Vector2(100f, 100f);
 		public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
-		public Vector2 anchoredPosition
-		{
-			get { return new Vector2(m_LocalPosition.x, m_LocalPosition.y); }
-			set { m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z); }
-		}
 		public Rect rect { get { return new Rect(-m_SizeDelta.x / 2f, -m_SizeDelta.y / 2f, m_SizeDelta.x, m_SizeDelta.y); } }
 	}
 }

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
 
 	[Serializable]
 	public class UnityEvent
@@ -14,20 +13,8 @@ namespace UnityEngine.Events
 		private List<UnityAction> m_Listeners = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) => m_Listeners.Add(call);
-		public void RemoveListener(UnityAction call) => m_Listeners.Remove(call);
 		public void RemoveAllListeners() => m_Listeners.Clear();
 		// Listeners added or removed while invoking take effect from the next Invoke.
 		public void Invoke() { foreach (UnityAction a in m_Listeners.ToArray()) a(); }
-	}
-
-	[Serializable]
-	public class UnityEvent<T0>
-	{
-		private List<UnityAction<T0>> m_Listeners = new List<UnityAction<T0>>();
-
-		public void AddListener(UnityAction<T0> call) => m_Listeners.Add(call);
-		public void RemoveListener(UnityAction<T0> call) => m_Listeners.Remove(call);
-		public void RemoveAllListeners() => m_Listeners.Clear();
-		public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in m_Listeners.ToArray()) a(arg0); }
 	}
 }

@@ -9,24 +9,18 @@ namespace UnityEngine.UI
 	public class Graphic : UIBehaviour
 	{
 		public virtual Color color { get; set; } = Color.white;
-		public bool raycastTarget { get; set; } = true;
 		// UI objects always have a RectTransform (Unity's RequireComponent); one is added if missing.
 		public RectTransform rectTransform => transform as RectTransform ?? gameObject.AddComponent<RectTransform>();
 	}
 
-	public class MaskableGraphic : Graphic { }
-
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		public virtual string text { get; set; } = "";
-		public int fontSize { get; set; } = 14;
 	}
 
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
 		public Sprite sprite { get; set; }
-		public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
-		private float m_FillAmount = 1f;
 	}
 
 	public class Selectable : UIBehaviour
@@ -48,8 +42,5 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class ScrollRect : UIBehaviour
-	{
-		public RectTransform content { get; set; }
-	}
+	public class ScrollRect : UIBehaviour { }
 }

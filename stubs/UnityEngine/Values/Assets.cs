@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: asset classes (Sprite, Texture, Texture2D, AudioClip, Material, Mesh)
+// Stand-in for the Unity engine: asset classes (Sprite, Texture, AudioClip, Material, Mesh)
 // and Placeholder, the blank asset made for art the project does not hold.
 using System;
 using System.Collections.Generic;
@@ -8,17 +8,7 @@ namespace UnityEngine
 {
 	public class Sprite : Object { }
 
-	public class Texture : Object
-	{
-		public virtual int width { get; set; }
-		public virtual int height { get; set; }
-	}
-
-	public class Texture2D : Texture
-	{
-		public Texture2D() { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-	}
+	public class Texture : Object { }
 
 	public class AudioClip : Object
 	{
@@ -39,9 +29,7 @@ namespace UnityEngine
 		}
 
 		public Color color { get; set; } = Color.white;
-		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 		public void SetTexture(string propertyName, Texture value) => m_Textures[propertyName] = value;
-		public Texture GetTexture(string propertyName) => m_Textures.TryGetValue(propertyName, out Texture t) ? t : null;
 		[NonSerialized] internal Renderer owner; // the renderer this instance was made for (Renderer.material)
 	}
 
@@ -49,31 +37,21 @@ namespace UnityEngine
 	{
 		private Vector3[] m_Vertices = new Vector3[0];
 		private Vector3[] m_Normals = new Vector3[0];
-		private Vector2[][] m_UVs = new Vector2[4][];
+		private Vector2[] m_UV = new Vector2[0];
 		private List<int[]> m_SubMeshes = new List<int[]> { new int[0] };
 		[NonSerialized] internal MeshFilter owner; // the filter this instance was made for (MeshFilter.mesh)
-
-		public Mesh() { }
 
 		internal Mesh Clone() => new Mesh
 		{
 			name = name + " Instance", bounds = bounds, m_Vertices = m_Vertices, m_Normals = m_Normals,
-			m_UVs = (Vector2[][])m_UVs.Clone(), m_SubMeshes = new List<int[]>(m_SubMeshes),
+			m_UV = m_UV, m_SubMeshes = new List<int[]>(m_SubMeshes),
 		};
 
-		public int vertexCount => m_Vertices.Length;
-		public Bounds bounds { get; set; }
-		public Vector3[] vertices { get => (Vector3[])m_Vertices.Clone(); set => m_Vertices = (Vector3[])(value ?? new Vector3[0]).Clone(); }
-		public Vector3[] normals { get => (Vector3[])m_Normals.Clone(); set => m_Normals = (Vector3[])(value ?? new Vector3[0]).Clone(); }
-		public Vector2[] uv { get => GetUV(0); set => m_UVs[0] = (Vector2[])value?.Clone(); }
-		public Vector2[] uv2 { get => GetUV(1); set => m_UVs[1] = (Vector2[])value?.Clone(); }
-		private Vector2[] GetUV(int channel) => m_UVs[channel] == null ? new Vector2[0] : (Vector2[])m_UVs[channel].Clone();
-
-		public int[] triangles
-		{
-			get => m_SubMeshes.SelectMany(t => t).ToArray();
-			set { m_SubMeshes = new List<int[]> { CheckIndices(value) }; RecalculateBounds(); }
-		}
+		public Bounds bounds { get; private set; }
+		public Vector3[] vertices { get => (Vector3[])m_Vertices.Clone(); set => m_Vertices = (Vector3[])value.Clone(); }
+		public Vector3[] normals { get => (Vector3[])m_Normals.Clone(); set => m_Normals = (Vector3[])value.Clone(); }
+		public Vector2[] uv { get => (Vector2[])m_UV.Clone(); set => m_UV = (Vector2[])value.Clone(); }
+		public int[] triangles => m_SubMeshes.SelectMany(t => t).ToArray();
 
 		public int subMeshCount
 		{
@@ -85,30 +63,11 @@ namespace UnityEngine
 			}
 		}
 
-		public int[] GetTriangles(int submesh) => (int[])SubMesh(submesh).Clone();
-		public int[] GetIndices(int submesh) => GetTriangles(submesh);
+		public int[] GetTriangles(int submesh) => (int[])m_SubMeshes[submesh].Clone();
 		public void SetTriangles(int[] triangles, int submesh)
 		{
-			SubMesh(submesh);
-			m_SubMeshes[submesh] = CheckIndices(triangles);
+			m_SubMeshes[submesh] = (int[])triangles.Clone();
 			RecalculateBounds();
-		}
-		public void SetTriangles(List<int> triangles, int submesh) => SetTriangles(triangles.ToArray(), submesh);
-
-		public void SetVertices(List<Vector3> inVertices) => vertices = inVertices.ToArray();
-		public void SetNormals(List<Vector3> inNormals) => normals = inNormals.ToArray();
-		public void SetUVs(int channel, List<Vector2> uvs) => m_UVs[channel] = uvs.ToArray();
-		public void GetVertices(List<Vector3> list) { list.Clear(); list.AddRange(m_Vertices); }
-		public void GetNormals(List<Vector3> list) { list.Clear(); list.AddRange(m_Normals); }
-		public void GetUVs(int channel, List<Vector2> list) { list.Clear(); if (m_UVs[channel] != null) list.AddRange(m_UVs[channel]); }
-
-		public void Clear()
-		{
-			m_Vertices = new Vector3[0];
-			m_Normals = new Vector3[0];
-			m_UVs = new Vector2[4][];
-			for (int i = 0; i < m_SubMeshes.Count; i++) m_SubMeshes[i] = new int[0];
-			bounds = default(Bounds);
 		}
 
 		public void RecalculateBounds()
@@ -118,37 +77,6 @@ namespace UnityEngine
 			foreach (Vector3 v in m_Vertices) b.Encapsulate(v);
 			bounds = b;
 		}
-
-		// Each vertex gets the normalized sum of the (area-weighted) normals of the triangles using it.
-		public void RecalculateNormals()
-		{
-			var n = new Vector3[m_Vertices.Length];
-			foreach (int[] tris in m_SubMeshes)
-			{
-				for (int i = 0; i + 2 < tris.Length; i += 3)
-				{
-					Vector3 a = m_Vertices[tris[i]], b = m_Vertices[tris[i + 1]], c = m_Vertices[tris[i + 2]];
-					Vector3 f = Vector3.Cross(b - a, c - a);
-					n[tris[i]] += f; n[tris[i + 1]] += f; n[tris[i + 2]] += f;
-				}
-			}
-			for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-			m_Normals = n;
-		}
-
-		private int[] SubMesh(int submesh)
-		{
-			if (submesh < 0 || submesh >= m_SubMeshes.Count) throw new IndexOutOfRangeException("Failed getting triangles. Submesh index is out of bounds.");
-			return m_SubMeshes[submesh];
-		}
-
-		private int[] CheckIndices(int[] tris)
-		{
-			tris = (int[])(tris ?? new int[0]).Clone();
-			if (tris.Length % 3 != 0 || tris.Any(i => i < 0 || i >= m_Vertices.Length))
-				throw new ArgumentException("Mesh.triangles: indices must come in threes and be less than the vertex count.");
-			return tris;
-		}
 	}
 
 	internal static class Placeholder
@@ -157,7 +85,7 @@ namespace UnityEngine
 		// load) is a plain object with a MeshFilter holding a unit cube and a MeshRenderer; it has no behaviours.
 		internal static Object Create(Type type, string name)
 		{
-			if (type == null || type == typeof(Object) || type == typeof(GameObject))
+			if (type == typeof(Object) || type == typeof(GameObject))
 			{
 				var go = new GameObject(name);
 				go.AddComponent<MeshFilter>().sharedMesh = Cube(name);
@@ -195,11 +123,8 @@ namespace UnityEngine
 				for (int k = 0; k < 4; k++) normals.Add(n);
 				tris.AddRange(new[] { i, i + 2, i + 1, i, i + 3, i + 2 });
 			}
-			var mesh = new Mesh { name = name };
-			mesh.SetVertices(verts);
-			mesh.SetNormals(normals);
-			mesh.SetUVs(0, uvs);
-			mesh.SetTriangles(tris, 0);
+			var mesh = new Mesh { name = name, vertices = verts.ToArray(), normals = normals.ToArray(), uv = uvs.ToArray() };
+			mesh.SetTriangles(tris.ToArray(), 0);
 			return mesh;
 		}
 	}

@@ -4,11 +4,10 @@ using System;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began }
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public TouchPhase phase { get; set; }
 	}
@@ -16,8 +15,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static Touch[] touches => new Touch[0];
-		public static int touchCount => 0;
-		public static Touch GetTouch(int index) => touches[index];
 		public static Vector3 mousePosition { get; set; }
 	}
 
@@ -27,16 +24,11 @@ namespace UnityEngine
 		public static int height => 1136;
 	}
 
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		protected AndroidJavaObject() { }
-		public AndroidJavaObject(string className, params object[] args) { throw Unsupported(); }
 		public T Call<T>(string methodName, params object[] args) => throw Unsupported();
-		public void Call(string methodName, params object[] args) => throw Unsupported();
-		public T CallStatic<T>(string methodName, params object[] args) => throw Unsupported();
-		public void CallStatic(string methodName, params object[] args) => throw Unsupported();
 		public T GetStatic<T>(string fieldName) => throw Unsupported();
-		public void Dispose() { }
 		protected static Exception Unsupported() => new NotSupportedException("No Java VM in the engine stand-in.");
 	}
 
