@@ -1,28 +1,14 @@
 // Stand-in for the iOS native store plug-in (StoreKit wrapper), used by PaymentControlForIOS.
 // It takes no payment: loading the store succeeds, a purchase fails (state Failed with an error), and a
 // restore finds only the products a test marked owned with the stand-in-only MarkOwnedForTest(productId).
-// Answers arrive half a second (unscaled) after the last request, as from a real store. The manager lives
-// on a GameObject kept across scenes.
+// The manager object, the owned list and the delayed answers are StoreStandIn's.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public abstract class ISN_Singleton<T> : MonoBehaviour where T : MonoBehaviour
+public abstract class ISN_Singleton<T> : StoreStandIn<T> where T : MonoBehaviour
 {
-	static T _instance;
-
-	public static T instance {
-		get {
-			if (_instance == null) {
-				var go = new GameObject(typeof(T).Name);
-				DontDestroyOnLoad(go);
-				_instance = go.AddComponent<T>();
-			}
-			return _instance;
-		}
-	}
-
-	public static T Instance { get { return instance; } }
+	public static T instance { get { return Instance; } }
 }
 
 public enum InAppPurchaseState { Purchased, Restored, Deferred, Failed }
@@ -65,10 +51,6 @@ public class IOSInAppPurchaseManager : ISN_Singleton<IOSInAppPurchaseManager>
 	public static event Action<bool> OnPurchasesStateSettingsLoaded;
 
 	readonly List<string> _productIds = new List<string>();
-	readonly HashSet<string> _owned = new HashSet<string>();
-	readonly List<Action> _pending = new List<Action>();
-	float _due;
-
 	public List<string> Products { get; private set; } = new List<string>();
 	public bool IsStoreLoaded { get; private set; }
 
@@ -104,18 +86,5 @@ public class IOSInAppPurchaseManager : ISN_Singleton<IOSInAppPurchaseManager>
 				OnTransactionComplete?.Invoke(new IOSStoreKitResult(id, InAppPurchaseState.Restored, null));
 			OnRestoreComplete?.Invoke(new IOSStoreKitRestoreResult(null));
 		});
-	}
-
-	// stand-in only: lets a test make the store report a product as bought
-	public void MarkOwnedForTest(string productId) { _owned.Add(productId); }
-
-	void Later(Action a) { _pending.Add(a); _due = Time.unscaledTime + 0.5f; }
-
-	void Update()
-	{
-		if (Time.unscaledTime < _due) return;
-		Action[] now = _pending.ToArray();
-		_pending.Clear();
-		foreach (Action a in now) a();
 	}
 }
