@@ -278,8 +278,9 @@ public class SeveringBlade : MonoBehaviour
 			int frontBase = front.vertices.Count, backBase = back.vertices.Count;
 			foreach (var point in loop)
 			{
-				front.AddVertex(point.position, normal, mapper.GetUv(point.position, normal));
-				back.AddVertex(point.position, -normal, mapper.GetUv(point.position, normal));
+				var uv = mapper.GetUv(point.position, normal);
+				front.AddVertex(point.position, normal, uv);
+				back.AddVertex(point.position, -normal, uv);
 			}
 
 			// 耳切り法
