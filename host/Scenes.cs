@@ -22,6 +22,7 @@ public static class Scenes
 		EngineHost.RegisterScene("Manual", () => Back<ManualSceneManager>("Manual"));
 		EngineHost.RegisterScene("Staff", () => Back<StaffSceneManager>("Staff"));
 		EngineHost.RegisterScene("Ending", () => Back<StaffSceneManager>("Ending"));
+		EngineHost.RegisterScene("Test", Test);
 	}
 
 	static Transform root, prefabs;
@@ -132,6 +133,15 @@ public static class Scenes
 		End();
 	}
 
+	/// <summary>The test scripts' scene: pressing Play runs their Start, which logs their lines.</summary>
+	static void Test()
+	{
+		var r = Begin("Test");
+		Add<LocalizationTest>("LocalizationTest", r);
+		Add<Test_NumberValue>("Test_NumberValue", r);
+		End();
+	}
+
 	static void Town()
 	{
 		var r = Begin("Town");
@@ -209,7 +219,8 @@ public static class Scenes
 		Btn("Monster", r, bm.OnAttack);
 		Btn("BossBattle", r, bm.OnBossBattle);
 		Btn("TownButton", r, () => GameManager.getInstance().GotoScene("Town"));
-		Btn("SuspendGold", r, () => GameManager.getInstance().GetSuspendGold());
+		// The offer window: it claims the offline gold only while an offer is pending.
+		Btn("SuspendGold", r, () => { if (GameManager._suspendStatus != null && GameManager._suspendStatus._isSuspendGoldGet) GameManager.getInstance().GetSuspendGold(); });
 		foreach (var name in new[] { "LevelUp", "LevelUpSkillA", "LevelUpSkillB", "LevelUpSkillC", "LevelUpSkillD", "LevelUpSkillE" })
 			Btn("Debug" + name, r, () => typeof(BattleManager).GetMethod(name).Invoke(bm, new object[] { 1 }));
 		Btn("DebugAddOrb", r, bm.DebugAddOrb);

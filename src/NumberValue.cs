@@ -307,8 +307,8 @@ public class NumberValue
 		NumberValue _my_number = value.Clone ();
 		double _devided = _decimal / (double)value._decimal;
 		_columnCount -=  _my_number._columnCount;
-		_decimal = (ulong)(_devided * (double)System.Math.Pow(10, MaxSize - _devided.ToString().Length));
-		_columnCount += (MaxSize - _devided.ToString().Length);
+		_decimal = (ulong)(_devided * (double)System.Math.Pow(10, MaxSize - ((ulong)_devided).ToString().Length));
+		_columnCount += (MaxSize - ((ulong)_devided).ToString().Length);
 	}
 
 	/// <summary>

@@ -167,8 +167,9 @@ public class Jobs_battle : EngineTest
 		Run("pause", "resume");
 		Assert.False(GameManager._suspendStatus._isSuspendGoldGet);
 
-		// Ten minutes away (the saved pause time set back), on the boss slot.
-		GameManager.getInstance().InitEnemyData(1, 11);
+		// Ten minutes away (the saved pause time set back), on stage 2's boss slot, where the raw
+		// quotient of seconds × DPS ÷ HP is below 1.
+		GameManager.getInstance().InitEnemyData(2, 11);
 		Run("pause");
 		GameManager._suspendStatus._suspendPauseTime = DateTime.Now.AddMinutes(-10);
 		SaveDataManager.Save(GameManager._suspendStatus);
@@ -181,7 +182,8 @@ public class Jobs_battle : EngineTest
 		Assert.NotEqual("0", offline);
 		Assert.Contains("offline gold " + offline, output.ToString());
 
-		Run("click SuspendGold");
+		// One press claims the offer; a second pays nothing.
+		Run("click SuspendGold", "click SuspendGold");
 		Assert.False(GameManager._suspendStatus._isSuspendGoldGet);
 		Assert.Equal(offline, GameManager._systemStatus._gold.GetValue());
 	}

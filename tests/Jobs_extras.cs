@@ -61,6 +61,7 @@ public class Jobs_extras : EngineTest
 	[Fact]
 	public void TestScriptsLogTheirValuesOnStart()
 	{
+		Host.Start();
 		Localization.ChangeLangage(Localization.Langage.English);
 		var log = new StringWriter();
 		var stdout = Console.Out;
@@ -68,10 +69,7 @@ public class Jobs_extras : EngineTest
 		Console.SetOut(log);
 		try
 		{
-			var go = new GameObject("Tests");
-			go.AddComponent<LocalizationTest>();
-			go.AddComponent<Test_NumberValue>();
-			EngineHost.Frame();
+			Run("load Test");
 		}
 		finally
 		{
