@@ -79,13 +79,13 @@ public class AllySkillData : SingletonMonoBehaviour<AllySkillData>, IData<AllySk
     }
 
     /// <summary>
-    /// Same layout as the built-in rows, one per line; an empty line, such as a trailing newline,
-    /// fails Int32.Parse and aborts the import.
+    /// Same layout as the built-in rows, one per line; empty lines, such as after a trailing
+    /// newline, are skipped.
     /// </summary>
     public List<AllySkillMaster> DebugInitAllySkillData(string csv) {
         int i = 1;
         List<AllySkillMaster> result = new List<AllySkillMaster>();
-        foreach (string item in csv.Split(new Char[]{'\n'}))
+        foreach (string item in csv.Split(new Char[]{'\n'}, StringSplitOptions.RemoveEmptyEntries))
         {
             AllySkillMaster master = new AllySkillMaster();
             // A Windows line ending leaves '\r' on the last field, which Double.Parse accepts as

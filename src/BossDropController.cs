@@ -156,8 +156,8 @@ public class BossDropController : MonoBehaviour
 			}
 		}
 
-		// -1 means no type won; Play indexes TreasureSprites with it directly.
-		return -1;
+		// When no type wins, the last and commonest type is given.
+		return treasureData.Count - 1;
 	}
 
 	public void OnClick()

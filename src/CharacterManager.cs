@@ -260,7 +260,7 @@ public class CharacterManager : Singleton<CharacterManager>
     private IEnumerator ModelPreloadSplit(List<MonsterMaster> masterList)
     {
         // isInitEnd is set true to hold back PreLoadModel while cutting runs. It is cleared after
-        // the first model that actually gets cut. If every model is skipped, it stays true.
+        // the first model that actually gets cut, or at the end when every model is skipped.
         SingletonMonoBehaviour<GameManager>.getInstance().isInitEnd = true;
         Application.backgroundLoadingPriority = ThreadPriority.High;
 
@@ -280,6 +280,7 @@ public class CharacterManager : Singleton<CharacterManager>
             var tmpCutPlaneList = GetSliceData(model);
             if(tmpCutPlaneList.Count == 0)
             {
+                Destroy(model);
                 continue;
             }
 
@@ -289,6 +290,7 @@ public class CharacterManager : Singleton<CharacterManager>
             SingletonMonoBehaviour<GameManager>.getInstance().isInitEnd = false;
         }
 
+        SingletonMonoBehaviour<GameManager>.getInstance().isInitEnd = false;
         Application.backgroundLoadingPriority = ThreadPriority.Low;
     }
 

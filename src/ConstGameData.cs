@@ -5,10 +5,9 @@ using UnityEngine;
 /// </summary>
 public class ConstGameData : SingletonMonoBehaviour<ConstGameData> {
     /// <summary>
-    /// The asset is loaded again in Awake and in every getter when still null, so a failed load
-    /// here is retried later.
+    /// Loaded in Awake, and in every getter when still null.
     /// </summary>
-    public ConstGameDataObject constdata = Resources.Load("Data/ConstGameData") as ConstGameDataObject;
+    public ConstGameDataObject constdata;
 
 	/// <summary>
 	/// Each name is looked up by its ToString text, so renaming a member breaks the lookup in the

@@ -82,7 +82,7 @@ public class FlyingTreasureManager : Singleton<FlyingTreasureManager> {
 	{
 		if(!pauseStatus)
 		{
-			if(ChartboostSDK.Chartboost.hasInterstitial(ChartboostSDK.CBLocation.Default))
+			if(!ChartboostSDK.Chartboost.hasInterstitial(ChartboostSDK.CBLocation.Default))
 			{
 				ChartboostSDK.Chartboost.cacheInterstitial(ChartboostSDK.CBLocation.Default);
 				ChartboostSDK.Chartboost.setAutoCacheAds(true);

@@ -12,6 +12,10 @@ public class NumberValue
 	//最大桁
 	private const int MaxSize = 19;
 	/// <summary>
+	/// Point-separated digits with no exponent, up to MaxSize after the point.
+	/// </summary>
+	private const string FixedPoint = "0.###################";
+	/// <summary>
 	/// NUM_LIST[n] is 10^n for n from 0 to 19. 10^19 is the largest power of ten a ulong holds, so
 	/// a larger index throws ArgumentOutOfRangeException.
 	/// </summary>
@@ -187,11 +191,11 @@ public class NumberValue
 	}
 
 	public void SetNumberValue(float value){
-		string[] _num_array = value.ToString ().Split ('.');
+		string[] _num_array = value.ToString (FixedPoint, System.Globalization.CultureInfo.InvariantCulture).Split ('.');
 		if (_num_array.Length >= 2) {
 			_columnCount = _num_array [1].Length;
 			// Example: 1.5 splits into "1" and "5", giving column 1 and _decimal 15.
-			_decimal = (ulong)(value * (float)NUM_LIST [_columnCount]);
+			_decimal = (ulong)System.Math.Round(value * (float)NUM_LIST [_columnCount]);
 		} else {
 			_columnCount = 0;
 			_decimal = (ulong)value;
@@ -204,10 +208,10 @@ public class NumberValue
 
 	public void SetNumberValue(double value){
 		
-		string[] _num_array = value.ToString ().Split ('.');
+		string[] _num_array = value.ToString (FixedPoint, System.Globalization.CultureInfo.InvariantCulture).Split ('.');
 		if (_num_array.Length >= 2) {
 			_columnCount = _num_array [1].Length;
-			_decimal = (ulong)(value * NUM_LIST[_columnCount]);
+			_decimal = (ulong)System.Math.Round(value * NUM_LIST[_columnCount]);
 		} else {
 			_columnCount = 0;
 			_decimal = (ulong)value;
@@ -332,6 +336,13 @@ public class NumberValue
 			_value /= (ulong)(System.Math.Pow (10, (_subValue_columnCount - _columnCount)));
 			_subValue_columnCount = _columnCount;
 		}
+		// A sum past the ulong range drops one digit from each side first, as Multiplied does.
+		if (_decimal > ulong.MaxValue - _value)
+		{
+			_decimal /= 10;
+			_value /= 10;
+			_columnCount -= 1;
+		}
 		
 		_decimal = (_decimal + _value);
 
@@ -419,6 +430,11 @@ public class NumberValue
 		ulong _mother_value = value._decimal;
 		int _mother_value_column = value._columnCount;
 
+		// Zero is less than any other value, whatever its column count.
+		if (_value == 0 || _mother_value == 0)
+		{
+			return _value < _mother_value;
+		}
 		// Integer digit counts decide first; only equal counts fall through to comparing the
 		// aligned digits.
 		if (_value.ToString().Length - _columnCount < _mother_value.ToString().Length - _mother_value_column)

@@ -90,7 +90,7 @@ public class PlayerSkillData : SingletonMonoBehaviour<PlayerSkillData>, IData<Pl
         long tmpPow = (long)NumberValue.NUM_LIST[constGameData.constdata.magnification];
         long tmpStart = constGameData.GetValue(ConstGameData.CONSTDATA.SB1);
         long tmpStart2 = constGameData.GetValue(ConstGameData.CONSTDATA.SB2) / tmpPow;
-        long tmpSplit = constGameData.GetValue(ConstGameData.CONSTDATA.CTB) / tmpPow;
+        float tmpSplit = (float)constGameData.GetValue(ConstGameData.CONSTDATA.CTB) / tmpPow;
         for (int i = 1; i <= 30; i++)
         {
             PlayerSkillDataMaster tmpData = new PlayerSkillDataMaster();
@@ -117,7 +117,7 @@ public class PlayerSkillData : SingletonMonoBehaviour<PlayerSkillData>, IData<Pl
         long tmpPow = (long)NumberValue.NUM_LIST[constGameData.constdata.magnification];
         long tmpStart = constGameData.GetValue(ConstGameData.CONSTDATA.SC1);
         long tmpStart2 = constGameData.GetValue(ConstGameData.CONSTDATA.SC2) / tmpPow;
-        long tmpSplit = constGameData.GetValue(ConstGameData.CONSTDATA.CTC) / tmpPow;
+        float tmpSplit = (float)constGameData.GetValue(ConstGameData.CONSTDATA.CTC) / tmpPow;
         for (int i = 1; i <= 30; i++)
         {
             PlayerSkillDataMaster tmpData = new PlayerSkillDataMaster();
@@ -144,7 +144,7 @@ public class PlayerSkillData : SingletonMonoBehaviour<PlayerSkillData>, IData<Pl
         long tmpPow = (long)NumberValue.NUM_LIST[constGameData.constdata.magnification];
         long tmpStart = constGameData.GetValue(ConstGameData.CONSTDATA.SD1) / tmpPow;
         float tmpStart2 = (float)constGameData.GetValue(ConstGameData.CONSTDATA.SD2) / tmpPow;
-        long tmpSplit = constGameData.GetValue(ConstGameData.CONSTDATA.CTD) / tmpPow;
+        float tmpSplit = (float)constGameData.GetValue(ConstGameData.CONSTDATA.CTD) / tmpPow;
         for (int i = 1; i <= 30; i++)
         {
             PlayerSkillDataMaster tmpData = new PlayerSkillDataMaster();
@@ -170,7 +170,7 @@ public class PlayerSkillData : SingletonMonoBehaviour<PlayerSkillData>, IData<Pl
         var constGameData = SingletonMonoBehaviour<ConstGameData>.getInstance();
         long tmpPow = (long)NumberValue.NUM_LIST[constGameData.constdata.magnification];
         long tmpStart = constGameData.GetValue(ConstGameData.CONSTDATA.SE1);
-        long tmpSplit = constGameData.GetValue(ConstGameData.CONSTDATA.CTE) / tmpPow;
+        float tmpSplit = (float)constGameData.GetValue(ConstGameData.CONSTDATA.CTE) / tmpPow;
         for (int i = 1; i <= 30; i++)
         {
             PlayerSkillDataMaster tmpData = new PlayerSkillDataMaster();

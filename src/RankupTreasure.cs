@@ -186,8 +186,7 @@ public class RankupTreasure : MonoBehaviour
             yield return new WaitForSeconds(0.5f);
             treasureBox.anim.Rebind();
             treasureBox.anim.enabled = false;
-            // A Quaternion of (0,0,0,0) is not the identity rotation, which is (0,0,0,1).
-            treasureBox.rectTrans.localRotation = new Quaternion(0, 0, 0, 0);
+            treasureBox.rectTrans.localRotation = Quaternion.identity;
             yield return new WaitForSeconds(0.1f);
 
             FlyingTreasureManager manager = Singleton<FlyingTreasureManager>.Instance;

@@ -80,6 +80,9 @@ public class Jobs_battle : EngineTest
 	{
 		Host.Start();
 		Run("wait 1");
+		// Preloading again when every model of the stage is cut already lets the battle go on.
+		Singleton<CharacterManager>.Instance.ModelPreloadSplit();
+		Assert.False(GameManager.getInstance().isInitEnd);
 		var tap = GameManager._playerStatus._allTapDamage;
 		Run("click Monster");
 		var status = Enemy._status;
@@ -154,6 +157,18 @@ public class Jobs_battle : EngineTest
 		WaitFor(() => Enemy._stageCount == 2, 3);
 		Assert.NotEqual("0", GameManager._systemStatus._material.GetValue());
 		Assert.Equal(1, Enemy._zakoCount);
+
+		// When none of the six treasure draws wins, the chest still comes, as the last type.
+		var data = SingletonMonoBehaviour<ConstGameData>.getInstance().constdata;
+		for (int i = 1; i <= 6; i++) data.setData("TB" + i, "0");
+		string material = GameManager._systemStatus._material.GetValue();
+		WaitFor(() => GameManager.getInstance().isTapEnable, 2);
+		GameManager.getInstance().InitEnemyData(2, 10);
+		TapKill();
+		WaitFor(() => Enemy._zakoCount == 11 && GameManager.getInstance().isTapEnable, 2);
+		TapKill();
+		WaitFor(() => Enemy._stageCount == 3, 3);
+		Assert.NotEqual(material, GameManager._systemStatus._material.GetValue());
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -56,6 +57,36 @@ public class Jobs_extras : EngineTest
 		var over = new NumberValue(100, -2041);
 		over.Multiplied(new NumberValue(10, 0));
 		Assert.Equal("999.99zz", over.GetValue());
+
+		// A sum past the ulong range keeps its scale.
+		var big = new NumberValue(9900000000, 0);
+		big.Multiplied(new NumberValue(990000000, 0));
+		big.Plus(big.Clone());
+		Assert.Equal("19.60ab", big.GetValue());
+		// The zero left by spending all of a value is less than any amount.
+		var zero = new NumberValue(5, -3);
+		zero.Minus(new NumberValue(5, -3));
+		Assert.True(zero.CompareIsLess(new NumberValue(100f)));
+		Assert.False(new NumberValue(100f).CompareIsLess(zero));
+		// A double keeps its digits: no truncation, no culture's comma, no exponent.
+		var price = new NumberValue(1000f);
+		price.Multiplied(1.15);
+		Assert.Equal("1.15K", price.GetValue());
+		var tiny = new NumberValue(100000000f);
+		tiny.Multiplied(0.000015);
+		Assert.Equal("1.50K", tiny.GetValue());
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			var half = new NumberValue(1000f);
+			half.Multiplied(1.5);
+			Assert.Equal("1.50K", half.GetValue());
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]

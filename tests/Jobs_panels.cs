@@ -29,6 +29,8 @@ public class Jobs_panels : EngineTest
 			{
 				Assert.Contains("RankupPopup/PopText: " + Localization.Get("F-1"), Show());
 				Run("click RankupYes", "wait 2.5");
+				var box = EngineHost.AllGameObjects.First(g => g.name == "TreasureBox(Clone)").GetComponent<FlyingTreasureBox>();
+				Assert.Equal(Quaternion.identity, box.rectTrans.localRotation);
 				Assert.Contains("*** call close Disp ***", Show());
 				if (Active("RankupPopup")) Run("click RankupNo");
 			}
