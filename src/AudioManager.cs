@@ -58,7 +58,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 
   private AudioSource _bgmPlayer;
   private List<AudioSource> _sePlayer = new List<AudioSource>();
-  private Dictionary<SEList, AudioClip> _seResouceClip = new Dictionary<SEList, AudioClip>();
+  private Dictionary<SEList, AudioClip> _seResourceClip = new Dictionary<SEList, AudioClip>();
 
   #region 静的定数群
   private const string BGM_DATA_PATH = "Audio/BGM/";
@@ -114,7 +114,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
     foreach (SEList seText in System.Enum.GetValues(typeof(SEList)))
     {
       AudioClip clip = Resources.Load<AudioClip>(SE_DATA_PATH + seText.ToString());
-      this._seResouceClip.Add(seText, clip);
+      this._seResourceClip.Add(seText, clip);
     }
     this._sePlayer = new List<AudioSource>();
 
@@ -139,7 +139,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
       AudioSource se = this._sePlayer.First(c => !c.isPlaying);
 
       se.volume = this._seVolume;
-      se.clip = this._seResouceClip[seName];
+      se.clip = this._seResourceClip[seName];
       se.Play();
     }
   }

@@ -5,7 +5,7 @@ public class BarrageAttack : MonoBehaviour {
     public float TimerTick;
     public UnityEvent OnTick;
 
-    float TimeLeft;
+    float ElapsedTime;
 	// Use this for initialization
 	void Start () {
 	
@@ -13,10 +13,10 @@ public class BarrageAttack : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        TimeLeft += Time.deltaTime;
-        if(TimeLeft >= TimerTick)
+        ElapsedTime += Time.deltaTime;
+        if(ElapsedTime >= TimerTick)
         {
-            TimeLeft = 0;
+            ElapsedTime = 0;
             if(OnTick != null)
             {
                 OnTick.Invoke();

@@ -40,7 +40,7 @@ public class BossDropController : MonoBehaviour
 	/// <summary>
 	/// Taps needed per reward grade; grade 1 takes 3 taps, grade 5 takes 7.
 	/// </summary>
-	static private List<int> RewordTapNum = new List<int>{3, 4, 5, 6, 7};
+	static private List<int> RewardTapNum = new List<int>{3, 4, 5, 6, 7};
 	public bool isPlaying
 	{
 		get;
@@ -48,8 +48,8 @@ public class BossDropController : MonoBehaviour
 	}
 
     private int TapNum;
-    private int Reword;
-	private float Timeleft;
+    private int Reward;
+	private float ElapsedTime;
     static private int spawnHash = Animator.StringToHash("Base Layer.Spawn");
 
     private void Start()
@@ -95,7 +95,7 @@ public class BossDropController : MonoBehaviour
 			image.sprite = TreasureSprites[boxType];
 			image.enabled = true;
 			button.interactable = true;
-			Reword = GameManager._bossDropTreasure._reword;
+			Reward = GameManager._bossDropTreasure._reword;
 		} else {
 			// treasure lot
 			int boxType = LotTreasureType();
@@ -103,14 +103,14 @@ public class BossDropController : MonoBehaviour
 			image.enabled = true;
 			button.interactable = true;
 			// The lot index is 0-based; +1 turns it into a reward grade of 1 to 5.
-			Reword = Lottery.Lot(RewardList[boxType]) + 1;
+			Reward = Lottery.Lot(RewardList[boxType]) + 1;
 			GameManager._bossDropTreasure._boxType = boxType;
-			GameManager._bossDropTreasure._reword = Reword;
+			GameManager._bossDropTreasure._reword = Reward;
 		}
 
 		// Reward grade must be 1 to 5 to index this list.
-		TapNum = RewordTapNum[Reword - 1];
-        Timeleft = 0.0f;
+		TapNum = RewardTapNum[Reward - 1];
+        ElapsedTime = 0.0f;
 		animator.enabled = true;
         animator.Rebind();
         animator.Play("Spawn");
@@ -185,9 +185,9 @@ public class BossDropController : MonoBehaviour
     void Update()
     {
 		if(TapNum > 0 && isPlaying){
-			Timeleft += Time.deltaTime;
+			ElapsedTime += Time.deltaTime;
 			// After 10 seconds without enough taps, the chest opens by itself.
-			if(Timeleft >= 10.0f){
+			if(ElapsedTime >= 10.0f){
 				isPlaying = false;
 				TreasureEffect();
 			}
@@ -198,14 +198,14 @@ public class BossDropController : MonoBehaviour
     {
 		// Read before and after GetBossTreasureBox; a change means the reward included a weapon.
 		int weaponId = GameManager._weaponStatus._currentWeaponId;
-		NumberValue gold = GameManager.getInstance().GetBossTreasureBox(Reword);
+		NumberValue gold = GameManager.getInstance().GetBossTreasureBox(Reward);
 		int currentWeaponId = GameManager._weaponStatus._currentWeaponId;
 		int part = 0;
 		// Grades 1-2 use effect 0, grade 3 uses 1, grades 4-5 use 2.
-		if (Reword >= 3) {
+		if (Reward >= 3) {
 			part = 1;
 		}
-		if (Reword >= 4) {
+		if (Reward >= 4) {
 			part = 2;
 		}
 		GameObject effect = Instantiate(ParticleMaterialList[part]);

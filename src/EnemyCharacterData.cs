@@ -66,7 +66,7 @@ public class EnemyCharacterData : SingletonMonoBehaviour<EnemyCharacterData>, ID
             }
             result.Add(master);
         }    
-        result = SetEnyStatusInfo(result);
+        result = SetEnemyStatusInfo(result);
 
         return result;
 	}
@@ -75,7 +75,7 @@ public class EnemyCharacterData : SingletonMonoBehaviour<EnemyCharacterData>, ID
     /// Gold drop scales with health; boss health and drop use a multiplier chosen by the last digit
     /// of the stage.
     /// </summary>
-    private List<CharacterStageMaster> SetEnyStatusInfo(List<CharacterStageMaster> masterList) {
+    private List<CharacterStageMaster> SetEnemyStatusInfo(List<CharacterStageMaster> masterList) {
 
         // Indexed by stage % 10, so index 0 (stages 10, 20, ...) uses S10 and the others use S1 to
         // S9.

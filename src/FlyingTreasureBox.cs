@@ -56,17 +56,17 @@ public class FlyingTreasureBox : MonoBehaviour {
 	private List<Sprite> FlySprites;
 
 	private GameObject coin;
-	private float LoopTimeLeft = 0.0f;
-	private float FlyAnimTimeLeft = 0.0f;
+	private float LoopTime = 0.0f;
+	private float FlyAnimTime = 0.0f;
 
-	private int RewordRank;
+	private int RewardRank;
 	private int TreasureRank;
 	private int BoxTapNum;
 	/// <summary>
 	/// Taps needed to open a ranked reward, indexed by reward rank minus one, so rank 1 needs 3
 	/// taps and rank 5 needs 7. The reward passed to SetRankupInfo must stay within 1..5.
 	/// </summary>
-	private static List<int> RewordTapNum = new List<int>()
+	private static List<int> RewardTapNum = new List<int>()
 	{
 		3,
 		4,
@@ -129,20 +129,20 @@ public class FlyingTreasureBox : MonoBehaviour {
 		case TresureState.LOOP:
 			angle+= Time.deltaTime;
 			rectTrans.position = getAnglePosition();
-			LoopTimeLeft += Time.deltaTime;
-			if(LoopTimeLeft>= AliveTime)
+			LoopTime += Time.deltaTime;
+			if(LoopTime>= AliveTime)
 			{
 				status = TresureState.LEAVE;
 			}
-			FlyAnimTimeLeft += Time.deltaTime;
-			if(FlyAnimTimeLeft>=FlyAnimation)
+			FlyAnimTime += Time.deltaTime;
+			if(FlyAnimTime>=FlyAnimation)
 			{
-				FlyAnimTimeLeft = 0.0f;
+				FlyAnimTime = 0.0f;
 			}
 			// This splits FlyAnimation evenly across the sprites. With a length of 1.0 and 4
-			// sprites, 0.6 s into the cycle gives index 2. FlyAnimTimeLeft is reset to 0 once it
+			// sprites, 0.6 s into the cycle gives index 2. FlyAnimTime is reset to 0 once it
 			// reaches the length, so the index stays below Count.
-			int index = (int)(FlyAnimTimeLeft/(FlyAnimation/(float)FlySprites.Count));
+			int index = (int)(FlyAnimTime/(FlyAnimation/(float)FlySprites.Count));
 			image.sprite = FlySprites[index];
 			break;
 		case TresureState.DROPPING:
@@ -305,7 +305,7 @@ public class FlyingTreasureBox : MonoBehaviour {
 
 	IEnumerator GetRankUP()
 	{
-		float Timeleft=0.0f;
+		float idleTime=0.0f;
 		RankupTreasure pop = Singleton<FlyingTreasureManager>.Instance.PopRankUp;
 		pop.LotStart(this);
 		animator.enabled=true;
@@ -317,10 +317,10 @@ public class FlyingTreasureBox : MonoBehaviour {
 		{
 			if(!pop.isPlaying)
 			{
-				Timeleft+=Time.deltaTime;
+				idleTime+=Time.deltaTime;
 			
 			
-				if(Timeleft>=10.0f)
+				if(idleTime>=10.0f)
 				{
 					break;
 				}
@@ -333,11 +333,11 @@ public class FlyingTreasureBox : MonoBehaviour {
 		
 		int particleIndex =0;
 		// Material effect by reward rank: 1–2 use index 0, 3 uses 1, 4 and above use 2.
-		if(RewordRank>=3)
+		if(RewardRank>=3)
 		{
 			particleIndex = 1;
 		}
-		if(RewordRank>=4)
+		if(RewardRank>=4)
 		{
 			particleIndex = 2;
 		}
@@ -351,11 +351,11 @@ public class FlyingTreasureBox : MonoBehaviour {
 			// The weapon id is compared before and after the reward is granted, so the weapon icon
 			// flies up only when the reward changed the equipped weapon.
 			int oldWeapon = GameManager._weaponStatus._currentWeaponId;;
-			NumberValue rewordValue = SingletonMonoBehaviour<GameManager>.getInstance().GetBossTreasureBox(RewordRank);
+			NumberValue rewardValue = SingletonMonoBehaviour<GameManager>.getInstance().GetBossTreasureBox(RewardRank);
 			int newWeapon = GameManager._weaponStatus._currentWeaponId;
 			GoldEffect(TreasureRank);
 			
-			InstantFlyText(rewordValue.GetValue(),true);;
+			InstantFlyText(rewardValue.GetValue(),true);
 			if(oldWeapon!=newWeapon)
 			{
 				InstantFlyWeapon();
@@ -367,10 +367,10 @@ public class FlyingTreasureBox : MonoBehaviour {
 		status = TresureState.END;
 	}
 
-	public void SetRankupInfo(int reword,int treasureRank)
+	public void SetRankupInfo(int reward,int treasureRank)
 	{
-		RewordRank = reword;
-		BoxTapNum = RewordTapNum[reword-1];
+		RewardRank = reward;
+		BoxTapNum = RewardTapNum[reward-1];
 		TreasureRank = treasureRank;
 		status = TresureState.RANKUP;
 	}

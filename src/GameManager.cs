@@ -25,7 +25,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
     public static BattleAllyStatus _allyStatus = new BattleAllyStatus();
     public static BattleWeaponStatus _weaponStatus = new BattleWeaponStatus();
     public static BattleOrbStatus _orbStatus = new BattleOrbStatus();
-    public static TownReward _townReword = new TownReward();
+    public static TownReward _townReward = new TownReward();
     public static BattleShopItemStatus _shopItemStatus = new BattleShopItemStatus();
     private BattleManager battleManager;
     public static SuspendStatus _suspendStatus = new SuspendStatus();
@@ -512,7 +512,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
             EnemyStatus status = _enemyStatus._status;
 
             if (isTouch) {
-                status._isCritical = CriticalChack();
+                status._isCritical = CriticalCheck();
             }
             else {
                 status._isCritical = false;
@@ -536,7 +536,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
         foreach (SkillStatus status in _playerSkillStatus._playerSkillDataList) {
             if (status._currentCoolDownTime > 0) {
                 status._currentCoolDownTime = Mathf.Clamp(
-                    status._currentCoolDownTime - (float)diffTime.TotalSeconds, 0, status._skillMasterData._coolTime * (1 - GetCoolDownShotCutPar()));
+                    status._currentCoolDownTime - (float)diffTime.TotalSeconds, 0, status._skillMasterData._coolTime * (1 - GetCoolDownShortCutPar()));
             }
 
             IEnumerator coroutine = CheckSkillTime(status);
@@ -578,7 +578,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
 
         // A cooldown is set only when isTouch is false.
         if (!isTouch) {
-            status._currentCoolDownTime = status._skillMasterData._coolTime * (1 - GetCoolDownShotCutPar());
+            status._currentCoolDownTime = status._skillMasterData._coolTime * (1 - GetCoolDownShortCutPar());
         }
 
         IEnumerator coroutine2 = CheckSkillTime(status);
@@ -586,7 +586,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
         AddCoroutine("CheckSkillTime", coroutine2);
     }
 
-    private float GetCoolDownShotCutPar() {
+    private float GetCoolDownShortCutPar() {
         OrbStatus orb = _orbStatus._orbList.First(c => c._master._orbType == OrbDataMaster.ORBTYPE.D);
         return (orb._isUnlock ? orb._master._orbValue : 0) * 0.01f;
     }
@@ -649,7 +649,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
     /// <summary>
     /// クリチカル判定
     /// </summary>
-    private bool CriticalChack() {
+    private bool CriticalCheck() {
         Dictionary<AllySkill.SkillType, double> allyUpDic = AllyStatusUpPar();
         double allyCritical = allyUpDic[AllySkill.SkillType.CriticalChance];
         double skillCritical = GetSkillPoint(PlayerSkillDataMaster.SKILLTYPE.C);
@@ -722,17 +722,17 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
     /// <summary>攻撃ダメージ計算</summary>
     private NumberValue CalcAttackDamage(bool isCritical) {
         Dictionary<AllySkill.SkillType, double> allyUpDic = AllyStatusUpPar();
-        double criticalMuiti = 1;
+        double criticalMulti = 1;
         if (isCritical) {
-            long diviation = SingletonMonoBehaviour<ConstGameData>.getInstance().GetValuePower(ConstGameData.CONSTDATA.CD);
+            long criticalBase = SingletonMonoBehaviour<ConstGameData>.getInstance().GetValuePower(ConstGameData.CONSTDATA.CD);
             double allyCritical = allyUpDic[AllySkill.SkillType.CriticalDamage] * 0.01;
             // The critical multiplier is the CD constant, plus the ally bonus as a fraction, plus
             // orb B as a fraction.
-            criticalMuiti = diviation + allyCritical + GetOrbValue(OrbDataMaster.ORBTYPE.B);
+            criticalMulti = criticalBase + allyCritical + GetOrbValue(OrbDataMaster.ORBTYPE.B);
         }
 
         NumberValue damage = GetAutoTapDamage();
-        damage.Multiplied(criticalMuiti);
+        damage.Multiplied(criticalMulti);
 
         return damage;
     }
@@ -1004,7 +1004,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
             CancelInvoke("SuspendIntervalSave");
             InvokeRepeating("StartAllyAttackInterval", 0f, 0.5f);
             InvokeRepeating("SuspendIntervalSave", 30f, 30f);
-            GetSuspendGolid();
+            CalcSuspendGold();
         }
     }
 
@@ -1018,7 +1018,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
         }
     }
 
-    private void GetSuspendGolid() {
+    private void CalcSuspendGold() {
         // Reloads the last saved pause snapshot. The elapsed time is measured from when it was
         // saved.
         _suspendStatus = SaveDataManager.Load(_suspendStatus);
@@ -1207,40 +1207,40 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
     }
 
     public void GotoTown() {
-        _townReword.allyMonsterCount = _allyStatus._allyList.Count(c => c._isUnlock == true);
-        _townReword.allyMonsterMedal = new NumberValue(ConstGameData.CONSTDATA.MA1);
+        _townReward.allyMonsterCount = _allyStatus._allyList.Count(c => c._isUnlock == true);
+        _townReward.allyMonsterMedal = new NumberValue(ConstGameData.CONSTDATA.MA1);
         // Ally medals are MA1 raised to the power of the unlocked count, times the count. Stage
         // and weapon medals follow the same pattern.
-        _townReword.allyMonsterMedal.Power(_townReword.allyMonsterCount);
-        _townReword.allyMonsterMedal.Multiplied(_townReword.allyMonsterCount);
+        _townReward.allyMonsterMedal.Power(_townReward.allyMonsterCount);
+        _townReward.allyMonsterMedal.Multiplied(_townReward.allyMonsterCount);
 
-        _townReword.stageCount = _enemyStatus._stageCount;
-        _townReword.stageMedal = new NumberValue(ConstGameData.CONSTDATA.MB1);
+        _townReward.stageCount = _enemyStatus._stageCount;
+        _townReward.stageMedal = new NumberValue(ConstGameData.CONSTDATA.MB1);
         // Integer division is used: stage 57 counts as 5, and stages below 10 count as 0.
-        _townReword.stageMedal.Power(_townReword.stageCount / 10);
-        _townReword.stageMedal.Multiplied(_townReword.stageCount / 10);
+        _townReward.stageMedal.Power(_townReward.stageCount / 10);
+        _townReward.stageMedal.Multiplied(_townReward.stageCount / 10);
 
-        _townReword.weaponCount = _weaponStatus._currentWeaponId;
-        _townReword.weaponMedal = new NumberValue(ConstGameData.CONSTDATA.MC1);
-        _townReword.weaponMedal.Power(_townReword.weaponCount);
-        _townReword.weaponMedal.Multiplied(_townReword.weaponCount);
+        _townReward.weaponCount = _weaponStatus._currentWeaponId;
+        _townReward.weaponMedal = new NumberValue(ConstGameData.CONSTDATA.MC1);
+        _townReward.weaponMedal.Power(_townReward.weaponCount);
+        _townReward.weaponMedal.Multiplied(_townReward.weaponCount);
 
-        _townReword.getGold = _systemStatus._gold.GetValue();
+        _townReward.getGold = _systemStatus._gold.GetValue();
         // The gold multiplier is (digit count − 4) × MD1 + the NumberValue(1000, 3) term. For
         // example, 7 digits gives 3 × MD1.
-        _townReword.getGoldMedal = new NumberValue((float)Math.Max(0, _systemStatus._gold.GetLength() - 4));
-        _townReword.getGoldMedal.Multiplied(new NumberValue(ConstGameData.CONSTDATA.MD1));
-        _townReword.getGoldMedal.Plus(new NumberValue(1000, 3));
+        _townReward.getGoldMedal = new NumberValue((float)Math.Max(0, _systemStatus._gold.GetLength() - 4));
+        _townReward.getGoldMedal.Multiplied(new NumberValue(ConstGameData.CONSTDATA.MD1));
+        _townReward.getGoldMedal.Plus(new NumberValue(1000, 3));
 
-        _townReword.totalMedal = new NumberValue();
-        _townReword.totalMedal.Plus(_townReword.allyMonsterMedal);
-        _townReword.totalMedal.Plus(_townReword.stageMedal);
-        _townReword.totalMedal.Plus(_townReword.weaponMedal);
+        _townReward.totalMedal = new NumberValue();
+        _townReward.totalMedal.Plus(_townReward.allyMonsterMedal);
+        _townReward.totalMedal.Plus(_townReward.stageMedal);
+        _townReward.totalMedal.Plus(_townReward.weaponMedal);
         // Medals are added to the orb currency. Gold, material, player, enemy, skills and allies
         // reset. Orbs and shop items are kept.
-        _townReword.totalMedal.Multiplied(_townReword.getGoldMedal);
+        _townReward.totalMedal.Multiplied(_townReward.getGoldMedal);
 
-        _systemStatus._orb.Plus(_townReword.totalMedal);
+        _systemStatus._orb.Plus(_townReward.totalMedal);
 
         _systemStatus._gold = new NumberValue();
         _systemStatus._material = new NumberValue();

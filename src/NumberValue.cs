@@ -79,7 +79,7 @@ public class NumberValue
 		return _decimal.ToString().Length - _columnCount;
 	}
 
-	public void ChackAndReplace()
+	public void CheckAndReplace()
 	{
 		int Length = _decimal.ToString().Length - _columnCount;;
 		if(_columnCount > 0){
@@ -292,7 +292,7 @@ public class NumberValue
 
 		_decimal = (_decimal * _value);
 		_columnCount = (int)(_columnCount + _subValue_columnCount);
-		ChackAndReplace ();
+		CheckAndReplace ();
 	}
 
 	/// <summary>
@@ -346,7 +346,7 @@ public class NumberValue
 		
 		_decimal = (_decimal + _value);
 
-		ChackAndReplace ();
+		CheckAndReplace ();
 	}
 
 	/// <summary>

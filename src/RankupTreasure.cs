@@ -169,11 +169,11 @@ public class RankupTreasure : MonoBehaviour
         NoButton.interactable = true;
         SingletonMonoBehaviour<AudioManager>.getInstance().bgmVolume = prevBgmVolume;
         SingletonMonoBehaviour<AudioManager>.getInstance().seVolume = prevSeVolume;
-        StartCoroutine(ExprosionEffect());
+        StartCoroutine(ExplosionEffect());
 
     }
 
-    IEnumerator ExprosionEffect()
+    IEnumerator ExplosionEffect()
     {
         this.PopupPanel.SetActive(false);
         yield return null;
@@ -249,7 +249,7 @@ public class RankupTreasure : MonoBehaviour
         YesButton.interactable = false;
         NoButton.interactable = false;
         yield return new WaitForSeconds(2.0f);
-        StartCoroutine(ExprosionEffect());
+        StartCoroutine(ExplosionEffect());
 
 
     }

@@ -45,7 +45,7 @@ public class ResultSegmentController : ResultStateBase
     private string GetMedalNum()
     {
         try {
-            TownReward res = GameManager._townReword;
+            TownReward res = GameManager._townReward;
 
             string medal;
             switch (rType) {

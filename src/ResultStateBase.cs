@@ -11,7 +11,7 @@ public class ResultStateBase : MonoBehaviour {
 	[SerializeField]
 	protected bool isTap { get; private set; }
 	[SerializeField]
-	protected float TimeLeft { get; private set; }
+	protected float ElapsedTime { get; private set; }
 	public ResultStateManager manager { get; set; }
 	
 	private void Start () {
@@ -21,13 +21,13 @@ public class ResultStateBase : MonoBehaviour {
 	private void Update () {
 		if (isActive)
 		{
-			TimeLeft = TimeLeft + Time.deltaTime;
+			ElapsedTime = ElapsedTime + Time.deltaTime;
 		}
 	}
 
 	private void Init()
 	{
-		TimeLeft = 0;
+		ElapsedTime = 0;
 		isTap = false;
 	}
 

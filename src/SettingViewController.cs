@@ -59,16 +59,16 @@ public class SettingViewController : BaseViewController
     public void Init()
     {
         _bgmOnButton.onClick.RemoveAllListeners();
-        _bgmOnButton.onClick.AddListener(() => { PushBGMSwithButton(true); });
+        _bgmOnButton.onClick.AddListener(() => { PushBGMSwitchButton(true); });
 
         _bgmOffButton.onClick.RemoveAllListeners();
-        _bgmOffButton.onClick.AddListener(() => { PushBGMSwithButton(false); });
+        _bgmOffButton.onClick.AddListener(() => { PushBGMSwitchButton(false); });
 
         _seOnButton.onClick.RemoveAllListeners();
-        _seOnButton.onClick.AddListener(() => { PushSESwithButton(true); });
+        _seOnButton.onClick.AddListener(() => { PushSESwitchButton(true); });
 
         _seOffButton.onClick.RemoveAllListeners();
-        _seOffButton.onClick.AddListener(() => { PushSESwithButton(false); });
+        _seOffButton.onClick.AddListener(() => { PushSESwitchButton(false); });
 
         // The English button is visible only while English is active, so pressing it switches to
         // Japanese.
@@ -130,9 +130,9 @@ public class SettingViewController : BaseViewController
     /// A true argument means mute. The visible "on" button passes true, so pressing it mutes the
     /// music and the panel then shows the "off" button.
     /// </summary>
-    public void PushBGMSwithButton(bool swith)
+    public void PushBGMSwitchButton(bool isMute)
     {
-        GameManager._systemStatus._isBgmMute = swith;
+        GameManager._systemStatus._isBgmMute = isMute;
         // Volume is either 0 or 1; there is no partial level.
         AudioManager.getInstance().bgmVolume = GameManager._systemStatus._isBgmMute ? 0 : 1;
         // The click sound plays after the volume change, so muting music does not silence it; only
@@ -141,9 +141,9 @@ public class SettingViewController : BaseViewController
         Refresh();
     }
 
-    public void PushSESwithButton(bool swith)
+    public void PushSESwitchButton(bool isMute)
     {
-        GameManager._systemStatus._isSeMute = swith;
+        GameManager._systemStatus._isSeMute = isMute;
         AudioManager.getInstance().seVolume = GameManager._systemStatus._isSeMute ? 0 : 1;
         AudioManager.getInstance().PlaySE(AudioManager.SEList.btn);
         Refresh();

@@ -68,12 +68,12 @@ public class TabManager : SingletonMonoBehaviour<TabManager>
 		// it. Switching tabs while open leaves it open.
 		if (activeTabIndex == index || !tweenPos.isToggle)
 		{
-			ToggleTabSlideer();
+			ToggleTabSlider();
 		}
 		activeTabIndex = index;
 	}
 
-	public void ToggleTabSlideer()
+	public void ToggleTabSlider()
 	{
 		tweenPos.Toggle();
 	}

@@ -183,7 +183,7 @@ public class Jobs_panels : EngineTest
 		var orb = GameManager._systemStatus._orb.Clone();
 		Run("click TownButton", "wait 0.5");
 		Assert.Equal("Town", Application.loadedLevelName);
-		var reward = GameManager._townReword;
+		var reward = GameManager._townReward;
 		Assert.Equal(25, reward.stageCount);
 		Assert.Equal(30, reward.weaponCount);
 		orb.Plus(reward.totalMedal);
