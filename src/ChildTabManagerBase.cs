@@ -16,18 +16,18 @@ public class ChildTabManagerBase : MonoBehaviour
 
 	protected List<SegmentControllerBase> Children;
 
-	private bool isFirstStart = false;
+	private bool isSetupDone = false;
 
 	/// <summary>
 	/// The guard keeps Setup to the first Start, so a later call only refreshes the view.
 	/// </summary>
 	protected virtual void Start()
 	{
-		if(!isFirstStart)
+		if(!isSetupDone)
 		{
 			manager = SingletonMonoBehaviour<GameManager>.getInstance();
 			Setup();
-			isFirstStart = true;	
+			isSetupDone = true;	
 		}
 		UpdateView();
 	}
@@ -47,17 +47,17 @@ public class ChildTabManagerBase : MonoBehaviour
 		Children = new List<SegmentControllerBase>();
 
 		// Clears any placeholders under Parent before the segments are built.
-		foreach(Transform tmp in Parent.transform)
-			Destroy(tmp.gameObject);
+		foreach(Transform child in Parent.transform)
+			Destroy(child.gameObject);
 
 		// Segment ids start at 1 to match the master ids.
 		for(int i = 1;i<=SegmentNum;++i)
 		{
-			GameObject bullet = (GameObject)Instantiate(PrefSegment);
-			bullet.transform.SetParent(Parent.transform);
+			GameObject segmentObject = Instantiate(PrefSegment);
+			segmentObject.transform.SetParent(Parent.transform);
 			// Scale is reset because SetParent keeps the world scale.
-			bullet.transform.localScale = new Vector3(1f,1f,1f);
-			SegmentControllerBase seg = bullet.GetComponent<SegmentControllerBase>();
+			segmentObject.transform.localScale = Vector3.one;
+			SegmentControllerBase seg = segmentObject.GetComponent<SegmentControllerBase>();
 			seg.Init(i);
 			seg.SetManager(this);
 			Children.Add(seg);

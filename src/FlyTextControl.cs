@@ -22,10 +22,10 @@ public class FlyTextControl : MonoBehaviour
 
     public void Play(string dmgText, Vector3? from = null, Vector3? to = null, bool adjust = true)
     {
-        Dictionary<string, Sprite> text = GetTextDictionary();
+        Dictionary<string, Sprite> glyphSprites = GetTextDictionary();
         for (int i = 0; i < imageList.Count && i < dmgText.Length; i++)
         {
-            imageList[i].sprite = text[dmgText[i].ToString()];
+            imageList[i].sprite = glyphSprites[dmgText[i].ToString()];
             imageList[i].gameObject.SetActive(true);
         }
 

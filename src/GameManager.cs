@@ -138,11 +138,11 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
     /// <summary>アリーＤＰＳの計算</summary>
     private NumberValue GetAllyAttackDamage() {
         NumberValue allyDps = new NumberValue(0, 0);
-        foreach (AllyStatus i in _allyStatus._allyList.Where(c => c._isUnlock == true)) {
-            NumberValue allydps = i._master._power.Clone();
-            double damageUp = GetStatusUpPar(i._master._id, AllySkill.SkillType.DPS) * 0.01;
-            allydps.Multiplied(1 + damageUp);
-            allyDps.Plus(allydps);
+        foreach (AllyStatus ally in _allyStatus._allyList.Where(c => c._isUnlock == true)) {
+            NumberValue dps = ally._master._power.Clone();
+            double damageUp = GetStatusUpPar(ally._master._id, AllySkill.SkillType.DPS) * 0.01;
+            dps.Multiplied(1 + damageUp);
+            allyDps.Plus(dps);
         }
 
         Dictionary<AllySkill.SkillType, double> allyUpDic = AllyStatusUpPar();
@@ -150,10 +150,10 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
         allyDps.Multiplied(1 + GetOrbValue(OrbDataMaster.ORBTYPE.A));
         allyDps.Multiplied(1 + allyUpDic[AllySkill.SkillType.AllDamage] * 0.01);
 
-        float weaponValue = GetSkillPoint(PlayerSkillDataMaster.SKILLTYPE.D);
+        float skillDValue = GetSkillPoint(PlayerSkillDataMaster.SKILLTYPE.D);
         // The skill D value multiplies ally DPS directly, so it is applied only when active and at
         // least 1. Otherwise it would shrink or zero the damage.
-        if (weaponValue >= 1) {
+        if (skillDValue >= 1) {
             allyDps.Multiplied(GetSkillPoint(PlayerSkillDataMaster.SKILLTYPE.D));
         }
 
@@ -191,8 +191,8 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
 
     /// <summary>プレイヤースキルアップデート</summary>
     /// <param name="updateSkillType">アップデートスキルタイプ</param>
-    /// <param name="level">アップデートしたいレベル</param>
-    public void LevelUpPlayerSkill(PlayerSkillDataMaster.SKILLTYPE updateSkillType, int level) {
+    /// <param name="levelUpCount">アップデートしたいレベル</param>
+    public void LevelUpPlayerSkill(PlayerSkillDataMaster.SKILLTYPE updateSkillType, int levelUpCount) {
         SkillStatus skillstatus = _playerSkillStatus._playerSkillDataList.First(c => c._skillMasterData._skillType == updateSkillType);
         if (!skillstatus._isUnlock) {
             SingletonMonoBehaviour<AudioManager>.getInstance().PlaySE(AudioManager.SEList.aquireItem);
@@ -202,9 +202,9 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
         else {
             SingletonMonoBehaviour<AudioManager>.getInstance().PlaySE(AudioManager.SEList.LevUP);
             _systemStatus._gold.Minus(skillstatus._skillMasterData._levelUpCost);
-            // The skill level goes up by level from the current master level. Unlocking costs the
+            // The skill level goes up by levelUpCount from the current master level. Unlocking costs the
             // unlock price and keeps the level.
-            InitPlayerSkillData(updateSkillType, _playerSkillStatus._playerSkillDataList.First(c => c._skillMasterData._skillType == updateSkillType)._skillMasterData._level + level);
+            InitPlayerSkillData(updateSkillType, _playerSkillStatus._playerSkillDataList.First(c => c._skillMasterData._skillType == updateSkillType)._skillMasterData._level + levelUpCount);
         }
 
         UpdateStatus();
@@ -306,23 +306,23 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
         if (_enemyStatus._status._isDead) {
             Dictionary<AllySkill.SkillType, double> allyUpDic = AllyStatusUpPar();
 
-            NumberValue _goldCount = _enemyStatus._stageMaster._drop.Clone();
+            NumberValue goldCount = _enemyStatus._stageMaster._drop.Clone();
             if (_enemyStatus._zakoCount == 11) {
-                _goldCount = _enemyStatus._stageMaster._bossDrop.Clone();
+                goldCount = _enemyStatus._stageMaster._bossDrop.Clone();
             }
 
-            _goldCount.Multiplied(1 + GetGoldUpPer());
-            _goldCount.Multiplied(1 + allyUpDic[AllySkill.SkillType.DropGold] * 0.01);
+            goldCount.Multiplied(1 + GetGoldUpPer());
+            goldCount.Multiplied(1 + allyUpDic[AllySkill.SkillType.DropGold] * 0.01);
 
 
-            _goldCount.Multiplied(1 + GetSkillPoint(PlayerSkillDataMaster.SKILLTYPE.E));
+            goldCount.Multiplied(1 + GetSkillPoint(PlayerSkillDataMaster.SKILLTYPE.E));
 
             // Every kill pays at least 1 gold.
-            if (_goldCount.CompareIsLess(new NumberValue(1f))) {
-                _goldCount = new NumberValue(1f);
+            if (goldCount.CompareIsLess(new NumberValue(1f))) {
+                goldCount = new NumberValue(1f);
             }
 
-            GetGold(_goldCount);
+            GetGold(goldCount);
         }
     }
 
@@ -364,7 +364,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
         // Material is the zako HP divided by a box-specific constant, with a floor of 1. Box 5
         // uses the same divisor as box 4.
         NumberValue addMaterial = _enemyStatus._stageMaster._hp.Clone();
-        bool addBoss = true;
+        bool gotNewWeapon = true;
         if (boxNo == 1) {
             addMaterial.Divided((int)info.GetValuePower(ConstGameData.CONSTDATA.TM1));
         }
@@ -379,14 +379,14 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
         }
         else if (boxNo == 5) {
             addMaterial.Divided((int)info.GetValuePower(ConstGameData.CONSTDATA.TM4));
-            addBoss = GetStageWeapon();
+            gotNewWeapon = GetStageWeapon();
         }
 
         if (addMaterial.CompareIsLess(new NumberValue(1f))) {
             addMaterial = new NumberValue(1f);
         }
 
-        if (!addBoss) {
+        if (!gotNewWeapon) {
             // Box 5 pays double material when its weapon was already owned.
             addMaterial.Multiplied(2d);
         }
@@ -449,11 +449,11 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
         int stage = _enemyStatus._stageCount;
         Dictionary<int, long> weaponData = new Dictionary<int, long>();
         for (int i = 0; i < WEAPON_MAX_COUNT; i++) {
-            ConstGameData.CONSTDATA set = (ConstGameData.CONSTDATA)(70 + i);
+            ConstGameData.CONSTDATA set = ConstGameData.CONSTDATA.BS1 + i;
             weaponData.Add(i + 1, SingletonMonoBehaviour<ConstGameData>.getInstance().GetValuePower(set));
         }
 
-        // Weapon stage thresholds come from CONSTDATA members 70 to 99, keyed 1 to 30. Only ids up
+        // Weapon stage thresholds come from CONSTDATA members BS1 to BS30, keyed 1 to 30. Only ids up
         // to 28 can drop, and the chosen one is the highest id whose threshold is at or below the
         // current stage. Last throws if no threshold is reached.
         KeyValuePair<int, long> getWeaponData = weaponData.Where(c => c.Key <= 28).Last(c => c.Value <= stage);
@@ -681,17 +681,16 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
             ret.Add((AllySkill.SkillType)e, 0);
         }
 
-        foreach (AllyStatus status in _allyStatus._allyList) {
-            AllyStatus allySkill = status;
-            int cnt = allySkill._unlockAbilityList.Count(c => c == true);
+        foreach (AllyStatus ally in _allyStatus._allyList) {
+            int cnt = ally._unlockAbilityList.Count(c => c == true);
             // Only unlocked abilities whose unlock level the ally has reached count. Locked allies
             // still contribute if they have unlocked abilities.
-            IEnumerable<AllySkill> skillStatus = allySkill._skillMaster._skillList.Take(cnt)
-                .Where(c => c._unlockLevel <= allySkill._master._level);
+            IEnumerable<AllySkill> activeSkills = ally._skillMaster._skillList.Take(cnt)
+                .Where(c => c._unlockLevel <= ally._master._level);
 
             foreach (object e in Enum.GetValues(typeof(AllySkill.SkillType))) {
                 AllySkill.SkillType type = (AllySkill.SkillType)e;
-                ret[type] += skillStatus.Where(c => c._skillType == type).Sum(c => c._skillPar);
+                ret[type] += activeSkills.Where(c => c._skillType == type).Sum(c => c._skillPar);
             }
         }
 
@@ -699,11 +698,11 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
         return ret;
     }
 
-    private double GetStatusUpPar(int monsterId, AllySkill.SkillType type) {
+    private double GetStatusUpPar(int allyId, AllySkill.SkillType type) {
         double statusUpPar = 0;
 
-        if (_allyStatus._allyList.Any(c => c._master._id == monsterId)) {
-            AllyStatus allyStatus = _allyStatus._allyList.First(c => c._master._id == monsterId);
+        if (_allyStatus._allyList.Any(c => c._master._id == allyId)) {
+            AllyStatus allyStatus = _allyStatus._allyList.First(c => c._master._id == allyId);
             int unlockCount = allyStatus._unlockAbilityList.Count(c => c == true);
             // Unlike AllyStatusUpPar, this ignores the unlock level and counts every unlocked
             // ability.
@@ -743,20 +742,20 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
 
     private NumberValue GetAutoTapDamage() {
         Dictionary<AllySkill.SkillType, double> allyUpDic = AllyStatusUpPar();
-        double tapPar = allyUpDic[AllySkill.SkillType.AllDamage] * 0.01;
-        double newTapPar = allyUpDic[AllySkill.SkillType.TapDamage] * 0.01;
+        double allDamagePar = allyUpDic[AllySkill.SkillType.AllDamage] * 0.01;
+        double tapDamagePar = allyUpDic[AllySkill.SkillType.TapDamage] * 0.01;
         if (_enemyStatus._zakoCount == 11) {
-            tapPar += allyUpDic[AllySkill.SkillType.BossDamage] * 0.01;
+            allDamagePar += allyUpDic[AllySkill.SkillType.BossDamage] * 0.01;
         }
 
         NumberValue allDamage = _playerStatus._playerData._power.Clone();
         // Tap damage is (power × (1 + orb damage + ally tap%)) + weapon power, all × (1 + ally
         // all%, plus boss% on slot 11). For example, with power 100, orbs +0.2, tap +0.1 and
         // weapon 50, the result is 180 × (1 + all).
-        allDamage.Multiplied(1.0 + OrbTotalDamageUpPar() + newTapPar);
+        allDamage.Multiplied(1.0 + OrbTotalDamageUpPar() + tapDamagePar);
         NumberValue weaponValue = _weaponStatus._weaponList.First(c => c._master._id == _weaponStatus._currentWeaponId)._master._power;
         allDamage.Plus(weaponValue);
-        allDamage.Multiplied(1.0 + tapPar);
+        allDamage.Multiplied(1.0 + allDamagePar);
         return allDamage;
     }
 
@@ -841,7 +840,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
             weapon._isUnlock = true;
         }
 
-        _weaponStatus._currentWeaponId = 30;
+        _weaponStatus._currentWeaponId = WEAPON_MAX_COUNT;
         UpdateStatus();
     }
 

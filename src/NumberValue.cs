@@ -81,20 +81,20 @@ public class NumberValue
 
 	public void CheckAndReplace()
 	{
-		int Length = _decimal.ToString().Length - _columnCount;;
+		int Length = _decimal.ToString().Length - _columnCount;
 		if(_columnCount > 0){
 			Length = _decimal.ToString().Length;
 		}
 		if (Length >= 4) {
-			int num = 0;
+			int groupIndex = 0;
 			if (Length % 3 == 0) {
-				num = Length / 3 - 1;
+				groupIndex = Length / 3 - 1;
 			} else {
-				num = Length / 3;
+				groupIndex = Length / 3;
 			}
 			// This fires only once the three-digit group index reaches 681 (2044 integer digits).
 			// The replacement has 2043 integer digits, so a second call leaves it unchanged.
-			if (num >= 31 &&  (5 + (num - 5) / 26) >= 31) {
+			if (groupIndex >= 31 &&  (5 + (groupIndex - 5) / 26) >= 31) {
 //表示上限値のZを越えた場合は最大値に変更
 
 				_decimal = 99999;
@@ -124,7 +124,7 @@ public class NumberValue
 		if (_columnCount > 0) {
 			// Fraction digits are cut off, not rounded.
 			val_str = val_str.Substring (0, val_str.Length - _columnCount);
-			Length = val_str.ToString ().Length;
+			Length = val_str.Length;
 		}
 		//単位
 		Column column = Column.none;
@@ -154,19 +154,19 @@ public class NumberValue
 			// The padding lets the two digits after the point be read even when the stored digits
 			// run out. Example: 12 with −2 is 1200 and prints "1.20".
 			val_str += "000000";
-			int val = 0;
+			int intDigitCount = 0;
 			//整数部
 			if (Length % 3 == 0) {
-				// val is the number of digits before the point, and i is the group-of-three index.
-				// 1,234,567 gives val 1 and i 2, printing "1.23" with unit 2.
-				val = 3;
+				// intDigitCount is the number of digits before the point, and i is the group-of-three index.
+				// 1,234,567 gives intDigitCount 1 and i 2, printing "1.23" with unit 2.
+				intDigitCount = 3;
 				i = Length / 3 - 1;
 			} else {
-				val = Length % 3;
+				intDigitCount = Length % 3;
 				i = Length / 3;
 			}
-			num_i = val_str.Substring (0, val);
-			num_d = val_str.Substring (val, 2);
+			num_i = val_str.Substring (0, intDigitCount);
+			num_d = val_str.Substring (intDigitCount, 2);
 			// From group 31 on, the unit is two enum values: outer 5 + (i − 5) / 26 and inner 5 +
 			// (i − 5) % 26. i = 31 gives 6 and 5.
 			if(i >= 31){
@@ -174,7 +174,7 @@ public class NumberValue
 				column =  (Column)(5 + (i - 5) / 26);
 			}else{
 				view_column = (Column)i;
-				if ((int)view_column >= 5)
+				if (view_column >= Column.a)
 				{
 					column = Column.a;
 				}
@@ -239,7 +239,7 @@ public class NumberValue
 	public void Multiplied(NumberValue value){
 
 		ulong _value = value._decimal;
-		int _subValue_columnCount = (int)value._columnCount;
+		int _subValue_columnCount = value._columnCount;
 
 		//疑似的な桁数
 		int size_1 = _decimal.ToString ().Length;
@@ -255,7 +255,7 @@ public class NumberValue
 			int minus_size = _ms_size - MaxSize;
 			if(size_1 > size_2){
 				//☓数の方が小さい
-				int m_size = System.Math.Min(minus_size,(int)size_1 - size_2);
+				int m_size = System.Math.Min(minus_size,size_1 - size_2);
 				//☓数を切って☓数をあわせてみる
 				_columnCount -= m_size;
 				_decimal = _decimal / NUM_LIST[m_size];
@@ -269,7 +269,7 @@ public class NumberValue
 				_value = _value / NUM_LIST[per];
 			}else if(size_1 < size_2){
 				//☓数の方が小さい
-				int m_size = System.Math.Min(minus_size,(int)size_2 - size_1);
+				int m_size = System.Math.Min(minus_size,size_2 - size_1);
 				//☓数を切って☓数をあわせてみる
 				_subValue_columnCount -= m_size;
 				_value = _value / NUM_LIST[m_size];
@@ -291,7 +291,7 @@ public class NumberValue
 		}
 
 		_decimal = (_decimal * _value);
-		_columnCount = (int)(_columnCount + _subValue_columnCount);
+		_columnCount = _columnCount + _subValue_columnCount;
 		CheckAndReplace ();
 	}
 
@@ -308,11 +308,10 @@ public class NumberValue
 	/// </summary>
 	/// <param name="value">Value.</param>
 	public void Divided(NumberValue value){
-		NumberValue _my_number = value.Clone ();
-		double _devided = _decimal / (double)value._decimal;
-		_columnCount -=  _my_number._columnCount;
-		_decimal = (ulong)(_devided * (double)System.Math.Pow(10, MaxSize - ((ulong)_devided).ToString().Length));
-		_columnCount += (MaxSize - ((ulong)_devided).ToString().Length);
+		double quotient = _decimal / (double)value._decimal;
+		_columnCount -=  value._columnCount;
+		_decimal = (ulong)(quotient * System.Math.Pow(10, MaxSize - ((ulong)quotient).ToString().Length));
+		_columnCount += (MaxSize - ((ulong)quotient).ToString().Length);
 	}
 
 	/// <summary>
@@ -322,7 +321,7 @@ public class NumberValue
 	public void Plus(NumberValue value){
 
 		ulong _value = value._decimal;
-		int _subValue_columnCount = (int)value._columnCount;
+		int _subValue_columnCount = value._columnCount;
 
 		// Both sides are aligned to the smaller column count by cutting digits from the finer one.
 		// Example: 1.25 (125, 2) plus 3 (3, 0) becomes 1 + 3 = 4 with column 0.
@@ -361,7 +360,7 @@ public class NumberValue
 			return;
 		}
 		ulong _value = value._decimal;
-		int _subValue_columnCount = (int)value._columnCount;
+		int _subValue_columnCount = value._columnCount;
 		if (_columnCount > _subValue_columnCount)
 		{
 			_decimal /= (ulong)(System.Math.Pow (10, (_columnCount - _subValue_columnCount)));
@@ -399,7 +398,7 @@ public class NumberValue
 
 	public float CalcDiv(NumberValue mother){
 		ulong _value = _decimal;
-		int _child_columnCount = (int)_columnCount;
+		int _child_columnCount = _columnCount;
 		ulong _subValue = mother._decimal;
 		int _mother_columnCount = mother._columnCount;
 

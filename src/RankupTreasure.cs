@@ -37,7 +37,7 @@ public class RankupTreasure : MonoBehaviour
         new List<int> { 50, 35,  14 , 1 , 0 },
     };
 
-    private int treasureRank,upRate;
+    private int treasureRank,rankUpSteps;
 
     private FlyingTreasureBox treasureBox;
 
@@ -80,7 +80,7 @@ public class RankupTreasure : MonoBehaviour
     {
         // Every box starts at rank 6, the lowest. Each ad watched can move it toward rank 1.
         treasureRank = 6;
-        upRate = 0;
+        rankUpSteps = 0;
         treasureBox = box;
         treasureBox.image.sprite = RankSprites[treasureRank - 1];
         PopText.text = Localization.Get("F-1") + "\n" + Localization.Get("F-2");
@@ -89,12 +89,12 @@ public class RankupTreasure : MonoBehaviour
 
     public void RankupLot()
     {
-        // upRate is how many ranks the next ad would raise the box, 0 to 2 by key. At 0, or once
+        // rankUpSteps is how many ranks the next ad would raise the box, 0 to 2 by key. At 0, or once
         // rank 1 is reached, the popup is skipped and the reward is drawn straight away.
-        upRate = Lottery.Lot(DicRankUP);
+        rankUpSteps = Lottery.Lot(DicRankUP);
         bool hasInterstitial = ChartboostSDK.Chartboost.hasInterstitial(ChartboostSDK.CBLocation.Default);
         Singleton<DebugText>.Instance.SetText("cash : " + hasInterstitial.ToString());
-        bool isShow = upRate > 0 && treasureRank > 1 && ChartboostSDK.Chartboost.hasInterstitial(ChartboostSDK.CBLocation.Default);
+        bool isShow = rankUpSteps > 0 && treasureRank > 1 && ChartboostSDK.Chartboost.hasInterstitial(ChartboostSDK.CBLocation.Default);
         if (isShow && hasInterstitial)
         {
             this.PopupPanel.SetActive(true);
@@ -177,8 +177,8 @@ public class RankupTreasure : MonoBehaviour
     {
         this.PopupPanel.SetActive(false);
         yield return null;
-        int upTemp = 0;
-        while (upTemp < upRate)
+        int stepsDone = 0;
+        while (stepsDone < rankUpSteps)
         {
             treasureBox.anim.enabled = true;
             treasureBox.anim.Rebind();
@@ -214,7 +214,7 @@ public class RankupTreasure : MonoBehaviour
                 break;
             }
             yield return new WaitForSeconds(0.2f);
-            upTemp++;
+            stepsDone++;
         }
         this.PopupPanel.SetActive(true);
         YesButton.interactable = true;
