@@ -45,28 +45,28 @@ public class ConstGameDataObject : ScriptableObject {
 
     public void setData( string name , string value )
     {
-        string[] tmpStr = value.Split('.');
+        string[] parts = value.Split('.');
 
-        int ke = magnification;
-        if (tmpStr.Length >= 2)
+        int padDigits = magnification;
+        if (parts.Length >= 2)
         {
-            int len = tmpStr[1].Length;
+            int len = parts[1].Length;
             for (int i = 0; i < magnification && i < len; i++)
             {
-                tmpStr[0] += tmpStr[1].Substring(i, 1);
-                ke--;
+                parts[0] += parts[1].Substring(i, 1);
+                padDigits--;
             }
         }
 
-        if(ke >= 1)
+        if(padDigits >= 1)
         {
-            for (int i = 0; i < ke; i++)
+            for (int i = 0; i < padDigits; i++)
             {
-                tmpStr[0] += "0";
+                parts[0] += "0";
             }
         }
 
-        dataTable.SetValue( name, long.Parse(tmpStr[0]));
+        dataTable.SetValue( name, long.Parse(parts[0]));
         dataTable.Apply();
     }
 

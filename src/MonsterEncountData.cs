@@ -15,36 +15,34 @@ public class MonsterEncountData :  SingletonMonoBehaviour<MonsterEncountData>, I
     {
         // The index counts rows from 1 in list order and is not read from the data. Row n carries
         // stage n here, so index and stage agree; reordering or inserting rows would break that.
-        int _index = 1;
-        List<EncountMaster> _dataList = new List<EncountMaster>();
+        int index = 1;
+        List<EncountMaster> dataList = new List<EncountMaster>();
         foreach (string dataStr in ImportData())
         {
             EncountMaster data = new EncountMaster();
             // Rows are plain comma lists with no header, quoting or trimming. Column 0 is the
             // stage, and every later column is one monster id.
-            string[] tmpData = dataStr.Split(',');
-            data._index = _index++;
-            // 0
-            int j = 0;
+            string[] columns = dataStr.Split(',');
+            data._index = index++;
             // int.Parse throws FormatException on a non-numeric or empty stage column, so one
             // malformed row stops the whole table from loading. An empty row splits into one empty
             // column and fails here.
-            data._stage = int.Parse(tmpData[j++]);
+            data._stage = int.Parse(columns[0]);
             data._monsterIdList = new List<int>();
             // Starts at 1 to skip the stage column. Every remaining column is kept, so each row
             // here yields six ids.
-            for (int i = 1; i < tmpData.Length; i++)
+            for (int i = 1; i < columns.Length; i++)
             {
-                int temp = 0;
-                // TryParse leaves temp at 0 on failure, so a blank or non-numeric cell becomes id
+                int monsterId = 0;
+                // TryParse leaves monsterId at 0 on failure, so a blank or non-numeric cell becomes id
                 // 0 instead of throwing. The list keeps one entry per column, and duplicate ids
                 // stay as separate entries.
-                int.TryParse(tmpData[i], out temp);
-                data._monsterIdList.Add(temp);
+                int.TryParse(columns[i], out monsterId);
+                data._monsterIdList.Add(monsterId);
             }
-            _dataList.Add(data);
+            dataList.Add(data);
         }
-        return _dataList;
+        return dataList;
     }
 	/// <summary>
     /// マスタデータの読み込み.

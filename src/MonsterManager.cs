@@ -14,18 +14,18 @@ public class MonsterManager : SingletonMonoBehaviour<MonsterManager>,IData<Monst
 		List<MonsterMaster> returnList = new List<MonsterMaster>();
 		foreach(string data in ImportData())
 		{
-			MonsterMaster temp = new MonsterMaster();
-			string[] dataNotes = data.Split(',');
-			temp._index = i++;
+			MonsterMaster monster = new MonsterMaster();
+			string[] columns = data.Split(',');
+			monster._index = i++;
 			int count = 0;
 			// A row with fewer than five fields or a non-numeric number field throws, and the
 			// whole table load stops.
-			temp._id = int.Parse(dataNotes[count++]);
-			temp._allyId = int.Parse(dataNotes[count++]);
-			temp._modelName = dataNotes[count++];
-			temp._textureName = dataNotes[count++];
-			temp._adventId = int.Parse(dataNotes[count++]);
-			returnList.Add(temp);
+			monster._id = int.Parse(columns[count++]);
+			monster._allyId = int.Parse(columns[count++]);
+			monster._modelName = columns[count++];
+			monster._textureName = columns[count++];
+			monster._adventId = int.Parse(columns[count++]);
+			returnList.Add(monster);
 		}
 		return returnList;
 	}

@@ -21,24 +21,24 @@ public class PlayerData :  SingletonMonoBehaviour<PlayerData>, IData<PlayerDataM
 		NumberValue _levelUpCostValue1 = new NumberValue (ConstGameData.CONSTDATA.PC1);
 		NumberValue _levelUpCostValue2 = new NumberValue (ConstGameData.CONSTDATA.PC2);
 		NumberValue _levelUpCostValue3 = new NumberValue (ConstGameData.CONSTDATA.PC3);
-		List<PlayerDataMaster> _playerSkillDataList = new List<PlayerDataMaster>();
-		int val_i = 1;
-		// _sadd carries PK^(level−1) forward, so power at each level is PK^level × level.
-		NumberValue _sadd = new NumberValue(1f);
+		List<PlayerDataMaster> _playerDataList = new List<PlayerDataMaster>();
+		int index = 1;
+		// _runningPower carries PK^(level−1) forward, so power at each level is PK^level × level.
+		NumberValue _runningPower = new NumberValue(1f);
 		//レベルに応じたデータを作成する
 		for (int i = 1; i <= 5000; i++)
 		{
-			PlayerDataMaster _playerSkillData = new PlayerDataMaster ();
-			_playerSkillData._index = val_i++;
-			_playerSkillData._level = i;
-			_playerSkillData._power = _sadd.Clone();
-			_playerSkillData._power.Multiplied(_power);
-			_sadd = _playerSkillData._power.Clone ();
+			PlayerDataMaster _playerData = new PlayerDataMaster ();
+			_playerData._index = index++;
+			_playerData._level = i;
+			_playerData._power = _runningPower.Clone();
+			_playerData._power.Multiplied(_power);
+			_runningPower = _playerData._power.Clone ();
 
-			_playerSkillData._power.Multiplied (new NumberValue((float)_playerSkillData._level));
+			_playerData._power.Multiplied (new NumberValue((float)_playerData._level));
 
 			//10lvまで
-			if (_playerSkillData._level <= 10) {
+			if (_playerData._level <= 10) {
 				// Three cost bands. Up to level 10: PC1^level × level. From 11 to 100:
 				// PC2^(level−10) × PC1^10 × level. Above 100: PC3^(level−100) × PC2^90 × PC1^10 ×
 				// level. Each earlier band's running value stays frozen once passed.
@@ -48,16 +48,16 @@ public class PlayerData :  SingletonMonoBehaviour<PlayerData>, IData<PlayerDataM
 				// The running value is stored before the level factor is applied, so it excludes
 				// that factor.
 				_levelUpCost_0 = _levelUpCost_temp.Clone ();
-				_levelUpCost_temp.Multiplied ((double)_playerSkillData._level);
-				_playerSkillData._levelUpCost = _levelUpCost_temp;
-			}else if (_playerSkillData._level <= 100) {
+				_levelUpCost_temp.Multiplied (_playerData._level);
+				_playerData._levelUpCost = _levelUpCost_temp;
+			}else if (_playerData._level <= 100) {
 				NumberValue _levelUpCost_temp = _levelUpCost_1.Clone ();
 				_levelUpCost_temp.Multiplied (_levelUpCostValue2);
 
 				_levelUpCost_1 = _levelUpCost_temp.Clone ();
 				_levelUpCost_temp.Multiplied (_levelUpCost_0);
-				_levelUpCost_temp.Multiplied ((double)_playerSkillData._level);
-				_playerSkillData._levelUpCost = _levelUpCost_temp;
+				_levelUpCost_temp.Multiplied (_playerData._level);
+				_playerData._levelUpCost = _levelUpCost_temp;
 			}
 			else
 			{
@@ -69,14 +69,14 @@ public class PlayerData :  SingletonMonoBehaviour<PlayerData>, IData<PlayerDataM
 				_levelUpCost_2 = _levelUpCost_temp.Clone ();
 				_levelUpCost_temp.Multiplied (_levelUpCost_1);
 				_levelUpCost_temp.Multiplied (_levelUpCost_0);
-				_levelUpCost_temp.Multiplied ((double)_playerSkillData._level);
-				_playerSkillData._levelUpCost = _levelUpCost_temp;
+				_levelUpCost_temp.Multiplied (_playerData._level);
+				_playerData._levelUpCost = _levelUpCost_temp;
 			}
 					
 
-			_playerSkillDataList.Add(_playerSkillData);
+			_playerDataList.Add(_playerData);
 		}
-		return _playerSkillDataList;
+		return _playerDataList;
     }
 
 	[SerializeField]

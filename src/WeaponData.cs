@@ -27,9 +27,9 @@ public class WeaponData : SingletonMonoBehaviour<WeaponData>, IData<WeaponDataMa
                 }
 
                 tmpData._power = GetWeaponPoint(tmpData._id, tmpData._basePower, tmpData._level);
-                var tmpPunch = tmpData._power.Clone();
-                tmpPunch.Multiplied(new NumberValue(ConstGameData.CONSTDATA.BM));
-                tmpData._levelUpCost = tmpPunch;
+                var levelUpCost = tmpData._power.Clone();
+                levelUpCost.Multiplied(new NumberValue(ConstGameData.CONSTDATA.BM));
+                tmpData._levelUpCost = levelUpCost;
 
                 _weaponDataList.Add(tmpData);
             }
@@ -60,9 +60,9 @@ public class WeaponData : SingletonMonoBehaviour<WeaponData>, IData<WeaponDataMa
             }
 
             tmpData._power = GetWeaponPoint( tmpData._id , tmpData._basePower , tmpData._level );
-            var tmpPunch = tmpData._power.Clone();
-            tmpPunch.Multiplied( new NumberValue( ConstGameData.CONSTDATA.BM ) );
-            tmpData._levelUpCost = tmpPunch;
+            var levelUpCost = tmpData._power.Clone();
+            levelUpCost.Multiplied( new NumberValue( ConstGameData.CONSTDATA.BM ) );
+            tmpData._levelUpCost = levelUpCost;
 
             _weaponDataList.Add( tmpData );
         }
@@ -105,9 +105,8 @@ public class WeaponData : SingletonMonoBehaviour<WeaponData>, IData<WeaponDataMa
         ConstGameData.CONSTDATA zh2 = ConstGameData.CONSTDATA.ZH2;
         ConstGameData.CONSTDATA zh3 = ConstGameData.CONSTDATA.ZH3;
         ConstGameData.CONSTDATA zh4 = ConstGameData.CONSTDATA.ZH4;
-        ConstGameData.CONSTDATA bt_con = ConstGameData.CONSTDATA.BT;
         long tmpPow = (long) NumberValue.NUM_LIST[constGameData.constdata.magnification];
-        long bt = constGameData.GetValue(bt_con) / tmpPow;
+        long bt = constGameData.GetValue(ConstGameData.CONSTDATA.BT) / tmpPow;
 
         Dictionary<int, NumberValue> _basePowerList = new Dictionary<int, NumberValue>();
 
@@ -124,30 +123,30 @@ public class WeaponData : SingletonMonoBehaviour<WeaponData>, IData<WeaponDataMa
         for (int i = 0; i < 30; i++)
         {
             NumberValue tmpPoint = new NumberValue();
-            ConstGameData.CONSTDATA bm_con = (ConstGameData.CONSTDATA) (70 + i);
-            long tmpNum = constGameData.GetValue( bm_con ) / tmpPow;
-            if (tmpNum <= 100)
+            ConstGameData.CONSTDATA stageKey = ConstGameData.CONSTDATA.BS1 + i;
+            long weaponStage = constGameData.GetValue( stageKey ) / tmpPow;
+            if (weaponStage <= 100)
             {
                 tmpPoint = new NumberValue(zh1);
-                tmpPoint.Power(tmpNum);
+                tmpPoint.Power(weaponStage);
                 tmpPoint.Multiplied(cor);
             }
-            else if (tmpNum <= 200)
+            else if (weaponStage <= 200)
             {
                 tmpPoint = new NumberValue(zh2);
-                tmpPoint.Power(tmpNum - 100);
+                tmpPoint.Power(weaponStage - 100);
                 tmpPoint.Multiplied(up1);
             }
-            else if (tmpNum <= 300)
+            else if (weaponStage <= 300)
             {
                 tmpPoint = new NumberValue(zh3);
-                tmpPoint.Power(tmpNum - 200);
+                tmpPoint.Power(weaponStage - 200);
                 tmpPoint.Multiplied(up2);
             }
-            else if (tmpNum >= 301)
+            else if (weaponStage >= 301)
             {
                 tmpPoint = new NumberValue(zh4);
-                tmpPoint.Power(tmpNum - 300);
+                tmpPoint.Power(weaponStage - 300);
                 tmpPoint.Multiplied(up3);
             }
             tmpPoint.Divided((int)bt);
