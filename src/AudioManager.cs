@@ -81,8 +81,8 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 
     // Mute is all or nothing: a muted setting gives 0 and otherwise the maximum of 1, so
     // GameManager._systemStatus must be loaded before this Awake runs.
-    this.bgmVolume = GameManager._systemStatus._isBgmMute ? 0.0f : 1.0f;
-    this.seVolume = GameManager._systemStatus._isSeMute ? 0.0f : 1.0f;
+    this.bgmVolume = GameManager._systemStatus._isBgmMute ? 0.0f : MAX_BGM_VOLUME;
+    this.seVolume = GameManager._systemStatus._isSeMute ? 0.0f : MAX_SE_VOLUME;
 
     this.SEPreLoad();
 
@@ -111,10 +111,10 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
   {
     // Every SEList name must match a clip file under Audio/SE/, because PlaySE looks clips up by
     // enum value and Add would throw on a repeated key.
-    foreach (SEList seText in System.Enum.GetValues(typeof(SEList)))
+    foreach (SEList seName in System.Enum.GetValues(typeof(SEList)))
     {
-      AudioClip clip = Resources.Load<AudioClip>(SE_DATA_PATH + seText.ToString());
-      this._seResourceClip.Add(seText, clip);
+      AudioClip clip = Resources.Load<AudioClip>(SE_DATA_PATH + seName.ToString());
+      this._seResourceClip.Add(seName, clip);
     }
     this._sePlayer = new List<AudioSource>();
 

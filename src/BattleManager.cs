@@ -326,8 +326,8 @@ public class BattleManager : Singleton<BattleManager>
       r.GetComponent<MeshCollider>().enabled = true;
     }
 
-    GameObject ExprosionObj = this.PrefExprosionList[Random.Range(0, this.PrefExprosionList.Count)];
-    GameObject dEffect = Instantiate(ExprosionObj) as GameObject;
+    GameObject explosionPrefab = this.PrefExprosionList[Random.Range(0, this.PrefExprosionList.Count)];
+    GameObject dEffect = Instantiate(explosionPrefab) as GameObject;
     dEffect.transform.SetParent(this.EffectParent);
     dEffect.transform.localPosition = new Vector3(0, 2, 30);
     dEffect.transform.localScale = new Vector3(1, 1, 1);
@@ -354,14 +354,14 @@ public class BattleManager : Singleton<BattleManager>
 
     this.ShadowObject.gameObject.SetActive(false);
 
-    StartCoroutine(this.DeadMonster(tmpCharacterData._modelRoot, 2f));
+    StartCoroutine(this.DestroyAfterDelay(tmpCharacterData._modelRoot, 2f));
     // Clearing this before NextMonsterWait stops Update and OnAttack from killing the same monster
     // a second time.
     this.currentCharacterData = null;
     StartCoroutine(this.NextMonsterWait());
   }
 
-  private IEnumerator DeadMonster(GameObject go, float delay)
+  private IEnumerator DestroyAfterDelay(GameObject go, float delay)
   {
     yield return new WaitForSeconds(delay);
     Destroy(go);
@@ -420,11 +420,11 @@ public class BattleManager : Singleton<BattleManager>
     flyText.transform.localScale = new Vector3(1, 1, 1);
     FlyTextControl flyTextControl = flyText.GetComponent<FlyTextControl>();
 
-    Vector3 onSP = this.flyTextParent.transform.InverseTransformPoint(ClickPoint);
+    Vector3 flyFrom = this.flyTextParent.transform.InverseTransformPoint(ClickPoint);
     // The number rises 300 units in flyTextParent space.
-    Vector3 unSP = new Vector3(onSP.x, onSP.y + 300f, onSP.z);
+    Vector3 flyTo = new Vector3(flyFrom.x, flyFrom.y + 300f, flyFrom.z);
 
-    flyTextControl.Play(GameManager._enemyStatus._status._damage.GetValue(), onSP, unSP, false);
+    flyTextControl.Play(GameManager._enemyStatus._status._damage.GetValue(), flyFrom, flyTo, false);
     Destroy(flyText, 0.5f);
 
     CharacterTmp.TouchArea damageArea;

@@ -200,15 +200,15 @@ public class BossDropController : MonoBehaviour
 		int weaponId = GameManager._weaponStatus._currentWeaponId;
 		NumberValue gold = GameManager.getInstance().GetBossTreasureBox(Reward);
 		int currentWeaponId = GameManager._weaponStatus._currentWeaponId;
-		int part = 0;
+		int effectIndex = 0;
 		// Grades 1-2 use effect 0, grade 3 uses 1, grades 4-5 use 2.
 		if (Reward >= 3) {
-			part = 1;
+			effectIndex = 1;
 		}
 		if (Reward >= 4) {
-			part = 2;
+			effectIndex = 2;
 		}
-		GameObject effect = Instantiate(ParticleMaterialList[part]);
+		GameObject effect = Instantiate(ParticleMaterialList[effectIndex]);
 		Vector3 mouthPos = image.rectTransform.position;
 		// Gives ScreenToWorldPoint a depth of 10 in front of the effect camera.
 		mouthPos.z = 10;

@@ -27,7 +27,7 @@ public class CharacterManager : Singleton<CharacterManager>
     /// <summary>
     /// 一回の処理が終わるまで待つ
     /// </summary>
-    private bool okCutPass = true;
+    private bool isCutBusy = true;
 
     /// <summary>
     /// 取得してくるキャラデータ
@@ -113,16 +113,14 @@ public class CharacterManager : Singleton<CharacterManager>
 
     private Mesh MeshLoad(string modelName)
     {
-        var mesh = Resources.Load<Mesh>(MODEL_DATA_PATH + modelName);
-        return mesh;
+        return Resources.Load<Mesh>(MODEL_DATA_PATH + modelName);
     }
 
     private Texture TextureLoad(string modelName, string textureName)
     {
         // The texture path is "Model/<name>/<name>.fbm/<texture>", which is the folder where
         // embedded FBX textures are extracted.
-        var mesh = Resources.Load<Texture>(string.Format("{0}{1}/{1}.fbm/{2}", MODEL_DATA_PATH, modelName, textureName));
-        return mesh;
+        return Resources.Load<Texture>(string.Format("{0}{1}/{1}.fbm/{2}", MODEL_DATA_PATH, modelName, textureName));
     }
 
     /// <summary>
@@ -139,20 +137,20 @@ public class CharacterManager : Singleton<CharacterManager>
             yield break;
         }
 
-        // This waits while okCutPass is true. Because the field starts true and is only cleared
+        // This waits while isCutBusy is true. Because the field starts true and is only cleared
         // after a cut is started, the first call waits until something else clears it.
-        while (okCutPass == true)
+        while (isCutBusy == true)
         {
             yield return new WaitForEndOfFrame();
         }
 
-        okCutPass = true;
+        isCutBusy = true;
 
-        // The inner cut runs on its own and is not awaited, so okCutPass is cleared once it is
+        // The inner cut runs on its own and is not awaited, so isCutBusy is cleared once it is
         // started, not once it is finished.
         StartCoroutine(CutModel(tmpData, model, tmpCutPlaneList));
 
-        okCutPass = false; // 処理が終わった
+        isCutBusy = false; // 処理が終わった
     }
 
     /// <summary>
@@ -169,21 +167,21 @@ public class CharacterManager : Singleton<CharacterManager>
             return new List<Plane>();
         }
 
-        var size = model.GetComponent<MeshFilter>().mesh.bounds;
+        var bounds = model.GetComponent<MeshFilter>().mesh.bounds;
 
         // With a division count of 2 on every axis, each loop below runs once (i = 1). That gives
         // one plane through the middle of each axis and 3 planes in total, cutting the model into
         // up to 8 pieces.
-        var divXSize = size.size.x / xDivCount;
-        var divYSize = size.size.y / yDivCount;
-        var divZSize = size.size.z / zDivCount;
+        var divXSize = bounds.size.x / xDivCount;
+        var divYSize = bounds.size.y / yDivCount;
+        var divZSize = bounds.size.z / zDivCount;
 
         var planeList = new List<Plane>();
 
         //sliceObject.position.zでオブジェクトの向きを変えれる…filterでmodelを取っていたためyを指定するとおかしくなるのはそこが原因っぽい
         for (int i = 1; i < xDivCount; i++)
         {
-            float x = size.min.x + (divXSize * i);
+            float x = bounds.min.x + (divXSize * i);
             // These three points share x, so the plane is perpendicular to the X axis at that x.
             Plane slicePlaneX = new Plane(new Vector3(x, 0, 0), new Vector3(x, 1, 0), new Vector3(x, 1, 1));
             planeList.Add(slicePlaneX);
@@ -191,14 +189,14 @@ public class CharacterManager : Singleton<CharacterManager>
 
         for (int i = 1; i < yDivCount; i++)
         {
-            float y = size.min.y + (divYSize * i);
+            float y = bounds.min.y + (divYSize * i);
             Plane slicePlaneY = new Plane(new Vector3(1, y, 1), new Vector3(-1, y, -1), new Vector3(0, y, 1));
             planeList.Add(slicePlaneY);
         }
 
         for (int i = 1; i < zDivCount; i++)
         {
-            float z = size.min.z + (divZSize * i);
+            float z = bounds.min.z + (divZSize * i);
             Plane slicePlaneZ = new Plane(new Vector3(-1, 1, z), new Vector3(1, 0, z), new Vector3(1, 1, z));
             planeList.Add(slicePlaneZ);
         }

@@ -132,28 +132,28 @@ public class CharacterTmp : MonoBehaviour
 
         _isPlayingDamage = true;
 
-        float startTtime = 0.06f;
+        float tiltTime = 0.06f;
         // The int overload of Range returns 0–9, so values of 5 or more pick each tilt direction
         // about half the time.
-        float randam = UnityEngine.Random.Range(0, 10);
+        float roll = UnityEngine.Random.Range(0, 10);
 
         if (area == TouchArea.Right)
         {
-            iTween.RotateTo(_modelRoot, iTween.Hash("x", (randam >= 5 ? -7 : -14), "y", (randam >= 5 ? -24 : 24), "z", 14, "oncomplete", "CompleteHandler", "oncompletetarget", this.gameObject, "easeType", iTween.EaseType.easeInOutQuad, "time", startTtime, "islocal", true));
+            iTween.RotateTo(_modelRoot, iTween.Hash("x", (roll >= 5 ? -7 : -14), "y", (roll >= 5 ? -24 : 24), "z", 14, "oncomplete", "CompleteHandler", "oncompletetarget", this.gameObject, "easeType", iTween.EaseType.easeInOutQuad, "time", tiltTime, "islocal", true));
         }
         else if (area == TouchArea.Left)
         {
-            iTween.RotateTo(_modelRoot, iTween.Hash("x", (randam >= 5 ? -7 : -14), "y", (randam >= 5 ? -24 : 24), "z", -14, "oncomplete", "CompleteHandler", "oncompletetarget", this.gameObject, "easeType", iTween.EaseType.easeInOutQuad, "time", startTtime, "islocal", true));
+            iTween.RotateTo(_modelRoot, iTween.Hash("x", (roll >= 5 ? -7 : -14), "y", (roll >= 5 ? -24 : 24), "z", -14, "oncomplete", "CompleteHandler", "oncompletetarget", this.gameObject, "easeType", iTween.EaseType.easeInOutQuad, "time", tiltTime, "islocal", true));
         }
         else if (area == TouchArea.Center)
         {
-            var randamX = randam >= 5 ? -15 : 15;
-            iTween.RotateTo(_modelRoot, iTween.Hash("x", randamX, "y", 2, "z", 5, "oncomplete", "CompleteHandler", "oncompletetarget", this.gameObject, "easeType", iTween.EaseType.easeInOutQuad, "time", startTtime, "islocal", true));
+            var tiltX = roll >= 5 ? -15 : 15;
+            iTween.RotateTo(_modelRoot, iTween.Hash("x", tiltX, "y", 2, "z", 5, "oncomplete", "CompleteHandler", "oncompletetarget", this.gameObject, "easeType", iTween.EaseType.easeInOutQuad, "time", tiltTime, "islocal", true));
         }
 
         // The wait is 0.12s, which is the 0.06s tilt plus the 0.06s return started by
         // CompleteHandler.
-        yield return new WaitForSeconds(startTtime * 2);
+        yield return new WaitForSeconds(tiltTime * 2);
 
         _isPlayingDamage = false;
 

@@ -28,17 +28,17 @@ public class EnemyCharacterData : SingletonMonoBehaviour<EnemyCharacterData>, ID
         List<CharacterStageMaster> result = new List<CharacterStageMaster>();
 
         // Health at stage 100, which is the starting point for stages 101 to 200.
-        NumberValue oneStagePower  = zak1Hp.Clone();
-        oneStagePower.Power(100);
-        oneStagePower.Multiplied(origin);
+        NumberValue hpAtStage100  = zak1Hp.Clone();
+        hpAtStage100.Power(100);
+        hpAtStage100.Multiplied(origin);
 
-        NumberValue twoStagePower = zak2Hp.Clone();
-        twoStagePower.Power(100);
-        twoStagePower.Multiplied(oneStagePower);
+        NumberValue hpAtStage200 = zak2Hp.Clone();
+        hpAtStage200.Power(100);
+        hpAtStage200.Multiplied(hpAtStage100);
 
-        NumberValue threeStagePower = zak3Hp.Clone();
-        threeStagePower.Power(100);
-        threeStagePower.Multiplied(twoStagePower);
+        NumberValue hpAtStage300 = zak3Hp.Clone();
+        hpAtStage300.Power(100);
+        hpAtStage300.Multiplied(hpAtStage200);
 
         for (int i = 1; i <= 999; i++) {
             CharacterStageMaster master = new CharacterStageMaster();
@@ -52,17 +52,17 @@ public class EnemyCharacterData : SingletonMonoBehaviour<EnemyCharacterData>, ID
             else if (master._stage <= 200) {
                 master._hp = zak2Hp.Clone();
                 master._hp.Power(master._stage - 100);
-                master._hp.Multiplied(oneStagePower);
+                master._hp.Multiplied(hpAtStage100);
             }
             else if (master._stage <= 300) {
                 master._hp = zak3Hp.Clone();
                 master._hp.Power(master._stage - 200);
-                master._hp.Multiplied(twoStagePower);
+                master._hp.Multiplied(hpAtStage200);
             }
             else {
                 master._hp = zak4Hp.Clone();
                 master._hp.Power(master._stage - 300);
-                master._hp.Multiplied(threeStagePower);
+                master._hp.Multiplied(hpAtStage300);
             }
             result.Add(master);
         }    

@@ -68,11 +68,11 @@ public class ExternalFile : MonoBehaviour
 		string read_file_path = strFilesPath + "/" + fileName;
 		DebugReadFile._instance.DebugMessage(string.Format("[ReadFile]{0}",read_file_path));
 
-		FileInfo metric_data_file = new FileInfo(read_file_path);
+		FileInfo read_file = new FileInfo(read_file_path);
 		try 
 		{
 			// ファイル読み込み処理
-			using (StreamReader sr = new StreamReader( metric_data_file.OpenRead(), System.Text.Encoding.UTF8))
+			using (StreamReader sr = new StreamReader( read_file.OpenRead(), System.Text.Encoding.UTF8))
 			{
 				DebugReadFile._instance.DebugMessage(string.Format("[ReadFile]{0}","成功"));
 				return sr.ReadToEnd();
@@ -120,11 +120,11 @@ public class ExternalFile : MonoBehaviour
 		// 外部ファイル読込
 		string read_file_path = strFilesPath + "/" + fileName;
 		
-		FileInfo metric_data_file = new FileInfo(read_file_path);
+		FileInfo read_file = new FileInfo(read_file_path);
 		try 
 		{
 			// ファイル読み込み処理
-			using (StreamReader sr = new StreamReader( metric_data_file.OpenRead(), System.Text.Encoding.UTF8))
+			using (StreamReader sr = new StreamReader( read_file.OpenRead(), System.Text.Encoding.UTF8))
 			{
 				return sr.ReadToEnd();
 			}

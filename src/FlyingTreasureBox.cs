@@ -159,19 +159,19 @@ public class FlyingTreasureBox : MonoBehaviour {
 		case TresureState.LOT:
 			// The weights come from the constant table. The rank-up option is offered only while
 			// an interstitial is already cached, because rank-up needs an ad.
-			Dictionary<Func<IEnumerator>,int> list = new Dictionary<Func<IEnumerator>,int>(); 
-			list.Add(GetGOLD,(int)ConstData.getData("FTCO1"));
-			list.Add(GetSkill,(int)ConstData.getData("FTCO2"));
+			Dictionary<Func<IEnumerator>,int> rewardWeights = new Dictionary<Func<IEnumerator>,int>(); 
+			rewardWeights.Add(GetGOLD,(int)ConstData.getData("FTCO1"));
+			rewardWeights.Add(GetSkill,(int)ConstData.getData("FTCO2"));
 			if(ChartboostSDK.Chartboost.hasInterstitial(ChartboostSDK.CBLocation.Default))
 			{
-				list.Add(GetRankUP,(int)ConstData.getData("FTCO3"));
+				rewardWeights.Add(GetRankUP,(int)ConstData.getData("FTCO3"));
 			}
-			Func<IEnumerator> loser = Lottery.Lot(list);
+			Func<IEnumerator> reward = Lottery.Lot(rewardWeights);
 			
 			// The state changes before the coroutine starts, so this branch runs only once even
 			// though the coroutine spans many frames.
 			status = TresureState.TREASURE;
-			StartCoroutine(loser());
+			StartCoroutine(reward());
 			break;
 		case TresureState.TREASURE:
 			break;

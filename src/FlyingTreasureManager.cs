@@ -41,7 +41,7 @@ public class FlyingTreasureManager : Singleton<FlyingTreasureManager> {
 		{
 			// FTCT1..7 are stored scaled by 10^magnification. With magnification 2, a stored 3000
 			// becomes a 30 s cool time.
-			CoolTimeList.Add((int)(ConstData.getData("FTCT"+i)/Mathf.Pow(10.0f,(float)ConstData.magnification)));
+			CoolTimeList.Add((int)(ConstData.getData("FTCT"+i)/Mathf.Pow(10.0f,ConstData.magnification)));
 		}
 		
 		TreasureTimeLeft = GetNextPopTime();

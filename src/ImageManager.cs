@@ -88,8 +88,8 @@ public class ImageManager : Singleton<ImageManager>
 		for(int i = 0; i < 26; ++i) {
 			// Copies the current letter for the lambda, because moji is advanced after each pass.
 			char tmp = moji;
-			Sprite number = Array.Find(sprites, (Sprite sprite) => sprite.name.Equals(tmp + tail));
-			dic.Add(moji.ToString(), number);
+			Sprite letter = Array.Find(sprites, (Sprite sprite) => sprite.name.Equals(tmp + tail));
+			dic.Add(moji.ToString(), letter);
 			++moji;
 		}
 		//特殊文字

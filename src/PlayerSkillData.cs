@@ -18,32 +18,32 @@ public class PlayerSkillData : SingletonMonoBehaviour<PlayerSkillData>, IData<Pl
         return skillList;    
     }
 
-    private NumberValue GetSkillUnlockCost(ConstGameData.CONSTDATA _pKData)
+    private NumberValue GetSkillUnlockCost(ConstGameData.CONSTDATA costKey)
     {
         var constGameData = SingletonMonoBehaviour<ConstGameData>.getInstance();
         ConstGameData.CONSTDATA pk = ConstGameData.CONSTDATA.PK;
         ConstGameData.CONSTDATA sk = ConstGameData.CONSTDATA.SK;
-        long pkNum = constGameData.GetValue(_pKData) / (long)NumberValue.NUM_LIST[constGameData.constdata.magnification];
+        long pkNum = constGameData.GetValue(costKey) / (long)NumberValue.NUM_LIST[constGameData.constdata.magnification];
 
         var cost = new NumberValue(pk);
         cost.Power(pkNum);
-        cost.Multiplied(new NumberValue(_pKData));
+        cost.Multiplied(new NumberValue(costKey));
         cost.Multiplied(new NumberValue(sk));
 
         return cost;
     }
 
-    private NumberValue GetSkillLevelUpCost(ConstGameData.CONSTDATA _pKData, int level)
+    private NumberValue GetSkillLevelUpCost(ConstGameData.CONSTDATA costKey, int level)
     {
         var constGameData = SingletonMonoBehaviour<ConstGameData>.getInstance();
         ConstGameData.CONSTDATA pk = ConstGameData.CONSTDATA.PK;
         ConstGameData.CONSTDATA sk = ConstGameData.CONSTDATA.SK;
         ConstGameData.CONSTDATA sl = ConstGameData.CONSTDATA.SL;
-        long pkNum = constGameData.GetValue(_pKData) / (long)NumberValue.NUM_LIST[constGameData.constdata.magnification];
+        long pkNum = constGameData.GetValue(costKey) / (long)NumberValue.NUM_LIST[constGameData.constdata.magnification];
 
         var cost = new NumberValue(pk);
         cost.Power(pkNum);
-        cost.Multiplied(new NumberValue(_pKData));
+        cost.Multiplied(new NumberValue(costKey));
 
         var cost2 = new NumberValue(sl);
         cost2.Power(level);
@@ -63,7 +63,7 @@ public class PlayerSkillData : SingletonMonoBehaviour<PlayerSkillData>, IData<Pl
 
         //技A：KL-A、技A1：S A1（100～）2で2倍＝％表示
         double skillA1 = (double)constGameData.GetValue(ConstGameData.CONSTDATA.SA1) / (double)NumberValue.NUM_LIST[constGameData.constdata.magnification];
-        double split = (double)constGameData.GetValue(ConstGameData.CONSTDATA.CTA) / (double)NumberValue.NUM_LIST[constGameData.constdata.magnification];
+        double coolTime = (double)constGameData.GetValue(ConstGameData.CONSTDATA.CTA) / (double)NumberValue.NUM_LIST[constGameData.constdata.magnification];
         for (int i = 1; i <= 30; i++)
         {
             PlayerSkillDataMaster tmpData = new PlayerSkillDataMaster();
@@ -73,7 +73,7 @@ public class PlayerSkillData : SingletonMonoBehaviour<PlayerSkillData>, IData<Pl
             tmpData._unlockCost = GetSkillUnlockCost(ConstGameData.CONSTDATA.KLA);
             tmpData._skillValue = (float)skillA1 * tmpData._level;
             tmpData._levelUpCost = GetSkillLevelUpCost(ConstGameData.CONSTDATA.KLA, tmpData._level);
-            tmpData._coolTime = (float)split;
+            tmpData._coolTime = (float)coolTime;
             _playerSkillDataList.Add(tmpData);
         }
 
@@ -90,7 +90,7 @@ public class PlayerSkillData : SingletonMonoBehaviour<PlayerSkillData>, IData<Pl
         long tmpPow = (long)NumberValue.NUM_LIST[constGameData.constdata.magnification];
         long tmpStart = constGameData.GetValue(ConstGameData.CONSTDATA.SB1);
         long tmpStart2 = constGameData.GetValue(ConstGameData.CONSTDATA.SB2) / tmpPow;
-        float tmpSplit = (float)constGameData.GetValue(ConstGameData.CONSTDATA.CTB) / tmpPow;
+        float coolTime = (float)constGameData.GetValue(ConstGameData.CONSTDATA.CTB) / tmpPow;
         for (int i = 1; i <= 30; i++)
         {
             PlayerSkillDataMaster tmpData = new PlayerSkillDataMaster();
@@ -100,7 +100,7 @@ public class PlayerSkillData : SingletonMonoBehaviour<PlayerSkillData>, IData<Pl
             tmpData._unlockCost = GetSkillUnlockCost(ConstGameData.CONSTDATA.KLB);
             tmpData._skillValue = tmpStart * tmpData._level  / tmpPow + tmpStart2;
             tmpData._levelUpCost = GetSkillLevelUpCost(ConstGameData.CONSTDATA.KLB, tmpData._level);
-            tmpData._coolTime = tmpSplit; //時間の単位は小数点１ケタ＝秒
+            tmpData._coolTime = coolTime; //時間の単位は小数点１ケタ＝秒
             _playerSkillDataList.Add(tmpData);
         }
 
@@ -117,7 +117,7 @@ public class PlayerSkillData : SingletonMonoBehaviour<PlayerSkillData>, IData<Pl
         long tmpPow = (long)NumberValue.NUM_LIST[constGameData.constdata.magnification];
         long tmpStart = constGameData.GetValue(ConstGameData.CONSTDATA.SC1);
         long tmpStart2 = constGameData.GetValue(ConstGameData.CONSTDATA.SC2) / tmpPow;
-        float tmpSplit = (float)constGameData.GetValue(ConstGameData.CONSTDATA.CTC) / tmpPow;
+        float coolTime = (float)constGameData.GetValue(ConstGameData.CONSTDATA.CTC) / tmpPow;
         for (int i = 1; i <= 30; i++)
         {
             PlayerSkillDataMaster tmpData = new PlayerSkillDataMaster();
@@ -127,7 +127,7 @@ public class PlayerSkillData : SingletonMonoBehaviour<PlayerSkillData>, IData<Pl
             tmpData._unlockCost = GetSkillUnlockCost(ConstGameData.CONSTDATA.KLC);
             tmpData._skillValue = tmpStart * tmpData._level / tmpPow + tmpStart2;
             tmpData._levelUpCost = GetSkillLevelUpCost(ConstGameData.CONSTDATA.KLC, tmpData._level);
-            tmpData._coolTime = tmpSplit; //時間の単位は小数点１ケタ＝秒
+            tmpData._coolTime = coolTime; //時間の単位は小数点１ケタ＝秒
             _playerSkillDataList.Add(tmpData);
         }
 
@@ -144,7 +144,7 @@ public class PlayerSkillData : SingletonMonoBehaviour<PlayerSkillData>, IData<Pl
         long tmpPow = (long)NumberValue.NUM_LIST[constGameData.constdata.magnification];
         long tmpStart = constGameData.GetValue(ConstGameData.CONSTDATA.SD1) / tmpPow;
         float tmpStart2 = (float)constGameData.GetValue(ConstGameData.CONSTDATA.SD2) / tmpPow;
-        float tmpSplit = (float)constGameData.GetValue(ConstGameData.CONSTDATA.CTD) / tmpPow;
+        float coolTime = (float)constGameData.GetValue(ConstGameData.CONSTDATA.CTD) / tmpPow;
         for (int i = 1; i <= 30; i++)
         {
             PlayerSkillDataMaster tmpData = new PlayerSkillDataMaster();
@@ -154,7 +154,7 @@ public class PlayerSkillData : SingletonMonoBehaviour<PlayerSkillData>, IData<Pl
             tmpData._unlockCost = GetSkillUnlockCost(ConstGameData.CONSTDATA.KLD);
             tmpData._skillValue = (tmpStart + tmpData._level) * tmpStart2;
             tmpData._levelUpCost = GetSkillLevelUpCost(ConstGameData.CONSTDATA.KLD, tmpData._level);
-            tmpData._coolTime = tmpSplit; //時間の単位は小数点１ケタ＝秒
+            tmpData._coolTime = coolTime; //時間の単位は小数点１ケタ＝秒
             _playerSkillDataList.Add(tmpData);
         }
 
@@ -170,7 +170,7 @@ public class PlayerSkillData : SingletonMonoBehaviour<PlayerSkillData>, IData<Pl
         var constGameData = SingletonMonoBehaviour<ConstGameData>.getInstance();
         long tmpPow = (long)NumberValue.NUM_LIST[constGameData.constdata.magnification];
         long tmpStart = constGameData.GetValue(ConstGameData.CONSTDATA.SE1);
-        float tmpSplit = (float)constGameData.GetValue(ConstGameData.CONSTDATA.CTE) / tmpPow;
+        float coolTime = (float)constGameData.GetValue(ConstGameData.CONSTDATA.CTE) / tmpPow;
         for (int i = 1; i <= 30; i++)
         {
             PlayerSkillDataMaster tmpData = new PlayerSkillDataMaster();
@@ -180,7 +180,7 @@ public class PlayerSkillData : SingletonMonoBehaviour<PlayerSkillData>, IData<Pl
             tmpData._unlockCost = GetSkillUnlockCost(ConstGameData.CONSTDATA.KLE);
             tmpData._skillValue = tmpStart * tmpData._level / tmpPow;
             tmpData._levelUpCost = GetSkillLevelUpCost(ConstGameData.CONSTDATA.KLE, tmpData._level);
-            tmpData._coolTime = (float) tmpSplit;
+            tmpData._coolTime = coolTime;
             _playerSkillDataList.Add(tmpData);
         }
 

@@ -47,12 +47,12 @@ public static class Tools
 		var vec2 = triangle2 - point;
 
 		// Each sign tells which side of one edge the point lies on, measured against the normal.
-		var isRight0 = Vector3.Dot(Vector3.Cross(vec0, vec1), triangleNormal);
-		var isRight1 = Vector3.Dot(Vector3.Cross(vec1, vec2), triangleNormal);
-		var isRight2 = Vector3.Dot(Vector3.Cross(vec2, vec0), triangleNormal);
+		var side0 = Vector3.Dot(Vector3.Cross(vec0, vec1), triangleNormal);
+		var side1 = Vector3.Dot(Vector3.Cross(vec1, vec2), triangleNormal);
+		var side2 = Vector3.Dot(Vector3.Cross(vec2, vec0), triangleNormal);
 
 		// A point on an edge or vertex gives 0 and counts as inside. Only a negative sign rejects.
-		if (isRight0 < 0 || isRight1 < 0 || isRight2 < 0)
+		if (side0 < 0 || side1 < 0 || side2 < 0)
 		{
 			return false;
 		}
