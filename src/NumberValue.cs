@@ -310,8 +310,9 @@ public class NumberValue
 	public void Divided(NumberValue value){
 		double quotient = _decimal / (double)value._decimal;
 		_columnCount -=  value._columnCount;
-		_decimal = (ulong)(quotient * System.Math.Pow(10, MaxSize - ((ulong)quotient).ToString().Length));
-		_columnCount += (MaxSize - ((ulong)quotient).ToString().Length);
+		int shift = MaxSize - ((ulong)quotient).ToString().Length;
+		_decimal = (ulong)(quotient * System.Math.Pow(10, shift));
+		_columnCount += shift;
 	}
 
 	/// <summary>
